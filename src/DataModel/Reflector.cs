@@ -1,0 +1,9 @@
+namespace DataModel
+{
+    public class Reflector
+    {
+        public Reflector()
+        {
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System.Drawing;
+
+namespace RepTable
+{
+    public class Checkbox : Element
+    {
+        private bool checked_ = false;
+
+        public Checkbox(bool check, string style)
+            : base(style)
+        {
+            checked_ = check;
+        }
+
+        public bool Checked
+        {
+            get
+            {
+                return checked_;
+            }
+            set
+            {
+                checked_ = value;
+            }
+        }
+        public float GetSize(Graphics g)
+        {
+            Style style = new Style(style_);
+            style.ApplyStyle("fontStyle:bold");
+            float h = g.MeasureString("V", style.Font).Height;
+            return h;
+        }
+        public override bool Print(Graphics g, ref RectangleF rf)
+        {
+            if (parent_ != null)
+            {
+                Style style = new Style(style_);
+                style.ApplyStyle("fontStyle:bold");
+                float w = GetSize(g);
+                RectangleF prect = parent_.Rectangle;
+                RectangleF rect = new RectangleF(prect.X + Location.X, prect.Y + Location.Y, w, w);
+                if (style_.Format.Alignment == StringAlignment.Center)
+                {
+                    rect = new RectangleF(prect.X + prect.Width / 2 - w / 2 + Location.X, prect.Y, w, w);
+                }
+                if (style_.Format.Alignment == StringAlignment.Far)
+                {
+                    rect = new RectangleF(prect.Right - w - Location.X, prect.Y, w, w);
+                }
+                if (checked_)
+                {
+                    g.DrawString("V", style.Font, Brushes.Black, rect, style.Format);
+                }
+                g.DrawRectangle(new Pen(Brushes.Black, 0.01F), rect.X, rect.Y, rect.Width, rect.Height);
+                return true;
+            }
+            return false;
+        }
+       
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Drawing;
+
+namespace RepTable
+{
+    public class Text : Element
+    {
+        public string Trim(float width, Graphics g)
+        {
+            string rest = "";
+            PointF rf = new PointF();
+            StringFormat sf = new StringFormat();
+            SizeF size = g.MeasureString(text_, style_.Font, rf, sf);
+            if (size.Width < width || text_.Length == 0)
+                return "";
+            int index = 0;
+            string text = "";
+
+            size = g.MeasureString(text_.Substring(0, index), style_.Font, rf, sf);
+            while (size.Width < width)
+            {
+                text = text_.Substring(0, index);
+                index = text_.IndexOfAny(new char[] { ' ', '\n', ';', ',', ':' }, index + 1);
+                if (index <= 0)
+                    index = text_.Length;
+                string str = text_.Substring(0, index);
+                size = g.MeasureString(str, style_.Font, rf, sf);
+            }
+            rest = text_.Substring(text.Length);
+            text_ = text;
+            return rest;
+        }
+        public static SizeF OneLineSize(Graphics g, string text, string style)
+        {
+            Style style_ = new Style(style);
+            return g.MeasureString(text, style_.Font, new PointF(), new StringFormat());
+        }
+        public SizeF OneLineSize(Graphics g)
+        {
+            return g.MeasureString(text_, style_.Font, new PointF(), new StringFormat());
+        }
+        public SizeF LineSize(Graphics g, SizeF size)
+        {
+            return g.MeasureString(text_, style_.Font, size, new StringFormat());
+        }
+        private string text_ = "";
+        public Text(string text, string style)
+            : base(style)
+        {
+            text_ = text;
+        }
+        public Text(string text)
+        {
+            text_ = text;
+        }
+        public string Value
+        {
+            get
+            {
+                return text_;
+            }
+            set
+            {
+                text_ = value;
+            }
+        }
+        public override bool Print(Graphics g, ref RectangleF rf)
+        {
+            if (parent_ != null)
+            {
+                RectangleF rect = parent_.Rectangle;
+                if (style_.CellBackColor != Color.White)
+                {
+                    g.FillRectangle(new Pen(style_.CellBackColor).Brush, rect);
+                }
+                Brush b = Brushes.Black;
+                if (style_.CellForeColor != Color.Black)
+                {
+                    b = new Pen(style_.CellForeColor).Brush;
+                }
+                g.DrawString(text_, style_.Font, b, rect, style_.Format);
+                rf = new RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
+                return true;
+            }
+            return false;
+        }
+    }
+}
