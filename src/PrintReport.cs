@@ -91,6 +91,8 @@ public class PrintReport
         name_ = name;
         dialog_.Document = doc_;
         preview_.Document = doc_;
+        foreach (var bar in preview_.Controls.OfType<ToolBar>()) // Mono's preview only writes "do print here"
+            bar.ButtonClick += (s, e) => { if (e.Button.ToolTipText == "Print") { doc_.PrintController = new StandardPrintController(); doc_.Print(); } };
         
         doc_.PrintPage += new PrintPageEventHandler(doc__PrintPage);
         doc_.BeginPrint += new PrintEventHandler(doc__BeginPrint);
@@ -242,7 +244,7 @@ public class PrintReport
     public SizeF GetSize(PrintPageEventArgs e, string text, string style) {
         var line = new LineString(text, style);
         var sf = new StringFormat();
-        return e.Graphics.MeasureString(line.Text, line.Font, new PointF(), sf);
+        return GraphicsText.MeasureString(e.Graphics, line.Text, line.Font, new PointF(), sf);
     }
 
     public bool ExternalExport = false;
@@ -297,9 +299,9 @@ public class PrintReport
             }
         }
         PointF pos = new PointF(rect.X, rect.Y);
-        size = e.Graphics.MeasureString(line.Text, line.Font, rect.Size, sf);
+        size = GraphicsText.MeasureString(e.Graphics, line.Text, line.Font, rect.Size, sf);
         if (!onlysize) {
-            e.Graphics.DrawString(line.Text, line.Font, line.DrawBrush, rect, sf);
+            GraphicsText.DrawString(e.Graphics, line.Text, line.Font, line.DrawBrush, rect, sf);
         }
     }
 

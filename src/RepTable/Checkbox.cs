@@ -27,7 +27,7 @@ namespace RepTable
         {
             Style style = new Style(style_);
             style.ApplyStyle("fontStyle:bold");
-            float h = g.MeasureString("V", style.Font).Height;
+            float h = GraphicsText.MeasureString(g, "V", style.Font).Height;
             return h;
         }
         public override bool Print(Graphics g, ref RectangleF rf)
@@ -49,7 +49,7 @@ namespace RepTable
                 }
                 if (checked_)
                 {
-                    g.DrawString("V", style.Font, Brushes.Black, rect, style.Format);
+                    GraphicsText.DrawString(g, "V", style.Font, Brushes.Black, rect, style.Format);
                 }
                 g.DrawRectangle(new Pen(Brushes.Black, 0.01F), rect.X, rect.Y, rect.Width, rect.Height);
                 return true;

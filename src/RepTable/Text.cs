@@ -10,13 +10,13 @@ namespace RepTable
             string rest = "";
             PointF rf = new PointF();
             StringFormat sf = new StringFormat();
-            SizeF size = g.MeasureString(text_, style_.Font, rf, sf);
+            SizeF size = GraphicsText.MeasureString(g, text_, style_.Font, rf, sf);
             if (size.Width < width || text_.Length == 0)
                 return "";
             int index = 0;
             string text = "";
 
-            size = g.MeasureString(text_.Substring(0, index), style_.Font, rf, sf);
+            size = GraphicsText.MeasureString(g, text_.Substring(0, index), style_.Font, rf, sf);
             while (size.Width < width)
             {
                 text = text_.Substring(0, index);
@@ -24,7 +24,7 @@ namespace RepTable
                 if (index <= 0)
                     index = text_.Length;
                 string str = text_.Substring(0, index);
-                size = g.MeasureString(str, style_.Font, rf, sf);
+                size = GraphicsText.MeasureString(g, str, style_.Font, rf, sf);
             }
             rest = text_.Substring(text.Length);
             text_ = text;
@@ -33,15 +33,15 @@ namespace RepTable
         public static SizeF OneLineSize(Graphics g, string text, string style)
         {
             Style style_ = new Style(style);
-            return g.MeasureString(text, style_.Font, new PointF(), new StringFormat());
+            return GraphicsText.MeasureString(g, text, style_.Font, new PointF(), new StringFormat());
         }
         public SizeF OneLineSize(Graphics g)
         {
-            return g.MeasureString(text_, style_.Font, new PointF(), new StringFormat());
+            return GraphicsText.MeasureString(g, text_, style_.Font, new PointF(), new StringFormat());
         }
         public SizeF LineSize(Graphics g, SizeF size)
         {
-            return g.MeasureString(text_, style_.Font, size, new StringFormat());
+            return GraphicsText.MeasureString(g, text_, style_.Font, size, new StringFormat());
         }
         private string text_ = "";
         public Text(string text, string style)
@@ -78,7 +78,7 @@ namespace RepTable
                 {
                     b = new Pen(style_.CellForeColor).Brush;
                 }
-                g.DrawString(text_, style_.Font, b, rect, style_.Format);
+                GraphicsText.DrawString(g, text_, style_.Font, b, rect, style_.Format);
                 rf = new RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
                 return true;
             }

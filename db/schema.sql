@@ -1,0 +1,48 @@
+-- The program's databases: the tables and columns that its code reads and writes.
+-- Loaded at every start and test run; it creates only what is missing.
+
+CREATE DATABASE IF NOT EXISTS enterprise CHARACTER SET utf8mb4;
+USE enterprise;
+
+CREATE TABLE IF NOT EXISTS company (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), address VARCHAR(200), city VARCHAR(60), state VARCHAR(20), zip VARCHAR(20),
+  phone VARCHAR(30), fax VARCHAR(30)
+);
+
+CREATE TABLE IF NOT EXISTS clients (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  LastName VARCHAR(60), FirstName VARCHAR(60), MidName VARCHAR(60),
+  DBirth DATE, Medicaid VARCHAR(30),
+  Phone1 VARCHAR(30), Phone2 VARCHAR(30),
+  Address VARCHAR(200), Room VARCHAR(20), City VARCHAR(60), State VARCHAR(20), Zip VARCHAR(20),
+  r_address VARCHAR(200), r_room VARCHAR(20), r_city VARCHAR(60), r_state VARCHAR(20), r_zip VARCHAR(20),
+  Doctor INT UNSIGNED, allergies VARCHAR(200)
+);
+
+-- oper 1: enrolment, oper 2: discharge
+CREATE TABLE IF NOT EXISTS operations (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  client INT UNSIGNED NOT NULL, oper INT UNSIGNED NOT NULL, date DATE NOT NULL, comment VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS doctors (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), phone VARCHAR(30), fax VARCHAR(30), phoneext VARCHAR(10), faxext VARCHAR(10),
+  upin VARCHAR(20), address VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS casemanagers (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), phone VARCHAR(30), fax VARCHAR(30), phoneext VARCHAR(10), faxext VARCHAR(10), cellphone VARCHAR(30)
+);
+
+CREATE TABLE IF NOT EXISTS comments (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  text VARCHAR(500), type INT UNSIGNED, gr INT UNSIGNED
+);
+
+CREATE TABLE IF NOT EXISTS printlog (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  type VARCHAR(20), printid INT UNSIGNED, printcode VARCHAR(60), date DATETIME
+);

@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+
+/// <summary>
+/// A client of the center: the row of `clients`, with the enrolments and discharges of `operations`.
+/// </summary>
+public class Client : Sql.IdObject<Client>
+{
+    public enum EnrollSate { Discharged = 0, Enrolled = 1 }
+
+    /// <summary>An enrolment (operation 1) or a discharge (operation 2).</summary>
+    public class EnrollItem : StateDataItem { }
+
+    // oldest first
+    private List<EnrollItem> operations_ = new List<EnrollItem>();
+
+    public ClientProfile Profile { get { return new ClientProfile(this); } }
+
+    public string FirstName { get { return getString("FirstName"); } }
+    public string LastName { get { return getString("LastName"); } }
+    public string FullName { get { return LastName + ", " + FirstName; } }
+    public string City { get { return getString("City"); } }
+    public string Medicaid { get { return getString("Medicaid"); } }
+
+    public override bool InitMembers(IDbConnection conn, IDbTransaction tran)
+    {
+        operations_.Clear();
+        using (IDataReader r = SqlMacros.QueryCommand("select oper, date from operations where client = " + Id + " and oper in (1,2) order by date, id", conn, tran).ExecuteReader())
+        {
+            while (r.Read())
+                operations_.Add(new EnrollItem { Owner = Id, Date = new DTime(r.GetDateTime(1)),
+                    State = (ulong)(Convert.ToInt32(r.GetValue(0)) == 1 ? EnrollSate.Enrolled : EnrollSate.Discharged) });
+        }
+        return true;
+    }
+
+    public List<EnrollItem> Operations { get { return operations_; } }
+
+    private List<EnrollItem> Before(DateTime onDate, EnrollSate state)
+    {
+        return operations_.Where(o => o.State == (ulong)state && o.Date.Date.Date <= onDate.Date).ToList();
+    }
+
+    /// <summary>The last enrolment on or before the date (last), or the first one (!last).</summary>
+    public DTime EnrollDate(DateTime onDate, bool last)
+    {
+        var ops = Before(onDate, EnrollSate.Enrolled);
+        return ops.Count == 0 ? null : (last ? ops.Last() : ops.First()).Date;
+    }
+
+    public DTime DischargeDate(DateTime onDate, bool last)
+    {
+        var ops = Before(onDate, EnrollSate.Discharged);
+        return ops.Count == 0 ? null : ops.Last().Date;
+    }
+
+    /// <summary>Enrolled at some time between the two dates.</summary>
+    public bool IsActive(DateTime from, DateTime to)
+    {
+        var before = operations_.Where(o => o.Date.Date.Date <= from.Date).ToList();
+        if (before.Count > 0 && before.Last().State == (ulong)EnrollSate.Enrolled) return true;
+        return operations_.Any(o => o.State == (ulong)EnrollSate.Enrolled && o.Date.Date.Date > from.Date && o.Date.Date.Date <= to.Date);
+    }
+
+    public int AgeOnDate(DateTime date)
+    {
+        DTime birth = getDate("DBirth");
+        if (birth == null) return 0;
+        int age = date.Year - birth.Date.Year;
+        if (date.Date < birth.Date.AddYears(age)) age--;
+        return age;
+    }
+
+    #region Lists
+
+    private static bool Load(string where, IDbConnection conn, List_t list)
+    {
+        return LoadList(SqlMacros.QueryCommand("select * from clients " + where + " order by LastName, FirstName", conn, null), list);
+    }
+
+    public static List_t AllClients()
+    {
+        var list = new List_t();
+        Load("", DBUtils.OpenConnection, list);
+        return list;
+    }
+
+    public static bool LoadActiveClients(DateTime date, IDbConnection conn, List_t list)
+    {
+        var all = new List_t();
+        bool res = Load("", conn, all);
+        list.AddRange(all.Where(c => c.IsActive(date, date)));
+        return res;
+    }
+
+    public static List_t ActiveClients(DateTime date)
+    {
+        var list = new List_t();
+        LoadActiveClients(date, DBUtils.OpenConnection, list);
+        return list;
+    }
+
+    public static List_t ActiveClients()
+    {
+        return ActiveClients(DateTime.Now.Date);
+    }
+
+    /// <summary>The client of that id, or null.</summary>
+    public static Client Get(uint id, bool reload)
+    {
+        var list = new List_t();
+        Load("where id = " + id, DBUtils.OpenConnection, list);
+        return list.FirstOrDefault();
+    }
+
+    public static List_t NameOrdered(Client[] clients)
+    {
+        var list = new List_t();
+        list.AddRange(clients.OrderBy(c => c.FullName, StringComparer.OrdinalIgnoreCase));
+        return list;
+    }
+
+    #endregion
+}

@@ -1,0 +1,10 @@
+namespace Common
+{
+    /// <summary>
+    /// An item of a client's history, dated.
+    /// </summary>
+    public class DataItem
+    {
+        public DTime Date;
+    }
+}
