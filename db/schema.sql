@@ -46,3 +46,28 @@ CREATE TABLE IF NOT EXISTS printlog (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
   type VARCHAR(20), printid INT UNSIGNED, printcode VARCHAR(60), date DATETIME
 );
+
+CREATE TABLE IF NOT EXISTS pharmacy (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), phone VARCHAR(30), fax VARCHAR(30), phoneext VARCHAR(10), faxext VARCHAR(10)
+);
+
+-- a client's diagnoses from a date on, and their ICD-10 codes
+CREATE TABLE IF NOT EXISTS clienticd (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE NOT NULL
+);
+CREATE TABLE IF NOT EXISTS clienticd10 (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, icd INT UNSIGNED NOT NULL, code VARCHAR(10), description VARCHAR(200)
+);
+
+-- a client's medication profile from a date on, and its medications
+CREATE TABLE IF NOT EXISTS medprofiles (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE NOT NULL
+);
+CREATE TABLE IF NOT EXISTS medications (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, profile INT UNSIGNED NOT NULL,
+  name VARCHAR(100), dose VARCHAR(60), route VARCHAR(100), comment VARCHAR(200)
+);
+
+-- columns added to the tables above after they were first made
+ALTER TABLE clients ADD COLUMN IF NOT EXISTS CaseManager INT UNSIGNED, ADD COLUMN IF NOT EXISTS Pharmacy INT UNSIGNED;

@@ -73,6 +73,48 @@ public class Client : Sql.IdObject<Client>
         return age;
     }
 
+    /// <summary>The client's diagnoses on the date: the latest `clienticd` row from before it, or null.</summary>
+    public TELBELIA.DomainModel.Common.ClientICD ICDOnDate(DateTime date, bool reload)
+    {
+        var list = new TELBELIA.DomainModel.Common.ClientICD.List_t();
+        TELBELIA.DomainModel.Common.ClientICD.LoadList(SqlMacros.QueryCommand(string.Format(
+            "select * from clienticd where client = {0} and date <= {1} order by date desc, id desc limit 1", Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null), list);
+        return list.FirstOrDefault();
+    }
+
+    /// <summary>The ICD-10 codes and descriptions of the client's diagnoses on the date.</summary>
+    public List<KeyValuePair<string, string>> ICDCodes(DateTime date, bool reload)
+    {
+        var icd = ICDOnDate(date, reload);
+        return icd == null ? new List<KeyValuePair<string, string>>()
+            : icd.Codes.Select(c => new KeyValuePair<string, string>(c.Code, c.Description)).ToList();
+    }
+
+    /// <summary>
+    /// A medication profile of the client from a date on: the row of `medprofiles`, with its `medications`.
+    /// </summary>
+    public class MedProfile : global::Sql.IdObject<MedProfile>
+    {
+        public List<MedicationRecord> Records = new List<MedicationRecord>();
+
+        public override bool InitMembers(IDbConnection conn, IDbTransaction tran)
+        {
+            var records = new MedicationRecord.List_t();
+            bool res = MedicationRecord.LoadList(SqlMacros.QueryCommand("select * from medications where profile = " + Id + " order by id", conn, tran), records);
+            Records.AddRange(records);
+            return res;
+        }
+
+        /// <summary>The client's profile on the date: the latest from before it, or null.</summary>
+        public static MedProfile ItemOnDate(DateTime date, ClientProfile profile, bool reload)
+        {
+            var list = new List_t();
+            LoadList(SqlMacros.QueryCommand(string.Format("select * from medprofiles where client = {0} and date <= {1} order by date desc, id desc limit 1",
+                profile.Client.Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null), list);
+            return list.FirstOrDefault();
+        }
+    }
+
     #region Lists
 
     private static bool Load(string where, IDbConnection conn, List_t list)

@@ -11,6 +11,8 @@ public class ClientProfile
 
     public ClientProfile(Client client) { client_ = client; }
 
+    public Client Client { get { return client_; } }
+
     public List<Common.DataItem> GetItems(Type type)
     {
         if (type == typeof(Client.EnrollItem))

@@ -21,10 +21,13 @@ public static class TestKit
         SqlMacros.QueryCommand(sql, DBUtils.OpenConnection, null).ExecuteNonQuery();
     }
 
-    /// <summary>Empties the tables and adds the center's row.</summary>
+    /// <summary>Empties the tables of the program's database and adds the center's row.</summary>
     public static void Reset()
     {
-        foreach (var table in new[] { "clients", "operations", "doctors", "casemanagers", "comments", "printlog", "company" })
+        var tables = new System.Collections.Generic.List<string>();
+        using (var r = SqlMacros.QueryCommand("select table_name from information_schema.tables where table_schema = database() and table_type = 'BASE TABLE'", DBUtils.OpenConnection, null).ExecuteReader())
+            while (r.Read()) tables.Add(r.GetString(0));
+        foreach (var table in tables)
             Exec("delete from " + table);
         Exec("insert into company(name,address,city,state,zip,phone,fax) values('Sunrise Day Care','12 Main St','Springfield','IL','62701','217-555-0100','217-555-0101')");
     }
