@@ -71,3 +71,7 @@ CREATE TABLE IF NOT EXISTS medications (
 
 -- columns added to the tables above after they were first made
 ALTER TABLE clients ADD COLUMN IF NOT EXISTS CaseManager INT UNSIGNED, ADD COLUMN IF NOT EXISTS Pharmacy INT UNSIGNED;
+
+-- the billing database: eligibility, claims and the web robot's tasks
+CREATE DATABASE IF NOT EXISTS billing CHARACTER SET utf8mb4;
+USE billing;

@@ -9,18 +9,18 @@ using System.Windows.Forms;
 /// </summary>
 public class MainForm : Form
 {
-    /// <summary>The reports of the list: title and how to make one.</summary>
-    public static readonly List<KeyValuePair<string, Func<PrintReport>>> Reports = new List<KeyValuePair<string, Func<PrintReport>>>
+    /// <summary>The reports of the list: title and how to make one for the window's filter.</summary>
+    public static readonly List<KeyValuePair<string, Func<ReportFilter, PrintReport>>> Reports = new List<KeyValuePair<string, Func<ReportFilter, PrintReport>>>
     {
-        Entry("Allergies", () => new Reports.AllergiesReport()),
-        Entry("Clients by City", () => new Reports.ClientsByCity()),
-        Entry("Clients by Doctor", () => new Reports.ClientsByDoctor()),
-        Entry("Full Client List", () => new Reports.FullClientList()),
+        Entry("Allergies", f => new Reports.AllergiesReport()),
+        Entry("Clients by City", f => new Reports.ClientsByCity()),
+        Entry("Clients by Doctor", f => new Reports.ClientsByDoctor()),
+        Entry("Full Client List", f => new Reports.FullClientList()),
     };
 
-    private static KeyValuePair<string, Func<PrintReport>> Entry(string title, Func<PrintReport> create)
+    private static KeyValuePair<string, Func<ReportFilter, PrintReport>> Entry(string title, Func<ReportFilter, PrintReport> create)
     {
-        return new KeyValuePair<string, Func<PrintReport>>(title, create);
+        return new KeyValuePair<string, Func<ReportFilter, PrintReport>>(title, create);
     }
 
     private ListBox reportList_ = new ListBox();
@@ -82,7 +82,7 @@ public class MainForm : Form
 
     private PrintReport SelectedReport()
     {
-        return reportList_.SelectedIndex < 0 ? null : Reports[reportList_.SelectedIndex].Value();
+        return reportList_.SelectedIndex < 0 ? null : Reports[reportList_.SelectedIndex].Value(Filter());
     }
 
     /// <summary>The filter of the window's fields; the checked clients are the selected ones.</summary>
