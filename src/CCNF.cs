@@ -59,12 +59,12 @@ public class CCNF: Sql.IdObject<CCNF>
 		ImportFromNative(imported, native);
 
 		int t = native.getInt("reason");		
-		set("type", t);
+		set("type", (uint)t);
 
 		set("clientAddress", native.getString("address"));
-		set("newAddress", native.getInt("newaddress") == 1);
-		set("s_accepted", native.getInt("services_accepted") == 1);
-		set("ask12", native.getInt("30daynotice") == 1 ? 1 : 0);
+		set("newAddress", native.getInt("newaddress") == 1 ? 1u : 0u);
+		set("i_accepted", native.getInt("services_accepted") == 1 ? 1u : 2u);
+		set("ask12", native.getInt("30daynotice") == 1 ? 1u : 0u);
 
 
 		var data = new List<object>();
@@ -86,7 +86,7 @@ public class CCNF: Sql.IdObject<CCNF>
 		native["address"] = getString("clientAddress") + ", " + getString("room");
 		native["newaddress"] = getBool("newAddress") ? 1 : 0;
 
-		native["services_accepted"] = base.get("s_accepted") == null ? 0 : (getInt("s_accepted") == 1 ? 1 : 2);
+		native["services_accepted"] = base.get("i_accepted") == null ? 0 : (getInt("i_accepted") == 1 ? 1 : 2);
 		native["30daynotice"] = base.get("ask12") == null? 0 : (getInt("ask12") == 1? 1 : 2);
 		
 		

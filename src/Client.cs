@@ -115,6 +115,96 @@ public class Client : Sql.IdObject<Client>
         }
     }
 
+    #region Documents of one client
+
+    public string Info { get { return getString("Info"); } }
+    public string CountyName { get { return DictName("county", getUInt("County")); } }
+    public string RealCountyName { get { return DictName("county", getUInt("r_county")); } }
+    public string MaritalName { get { return DictName("marital", getUInt("Marital")); } }
+    public string RaceName { get { return DictName("race", getUInt("Race")); } }
+
+    /// <summary>The SSN for printing: 123-45-6789.</summary>
+    public string SSNReport
+    {
+        get
+        {
+            string ssn = getString("SSN");
+            return ssn.Length == 9 && ssn.All(char.IsDigit) ? ssn.Substring(0, 3) + "-" + ssn.Substring(3, 2) + "-" + ssn.Substring(5) : ssn;
+        }
+    }
+
+    private static string DictName(string table, uint id)
+    {
+        var list = new DictItem.List_t();
+        DictItem.LoadList(SqlMacros.QueryCommand("select * from " + table + " where id = " + id, DBUtils.OpenConnection, null), list);
+        return list.Count > 0 ? list[0].Name : "";
+    }
+
+    /// <summary>The name of the client's program on the date (`clientprograms`, `programs`), or "".</summary>
+    public string ProgramName(DateTime date)
+    {
+        object name = SqlMacros.QueryCommand(string.Format("select p.name from clientprograms c join programs p on p.id = c.program " +
+            "where c.client = {0} and c.date <= {1} order by c.date desc, c.id desc limit 1", Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null).ExecuteScalar();
+        return name == null || name is DBNull ? "" : (string)name;
+    }
+
+    /// <summary>A column, or through a dotted path a member of the client's doctor ("Doctor.Name").</summary>
+    public override object get(string name)
+    {
+        if (!name.StartsWith("Doctor.")) return base.get(name);
+        var doctor = global::Doctor.GetByClient(this);
+        return doctor == null ? null : doctor.get(name.Substring("Doctor.".Length));
+    }
+
+    public object getValue(string name) { return get(name); }
+
+    /// <summary>
+    /// A care plan of the client from a date on: the row of `ccp`, with its values as DataRecord rows of `ccprecords`.
+    /// </summary>
+    public class CCP : global::Sql.IdObject<CCP>
+    {
+        private DataRecord.CodeDict_t records_ = new DataRecord.CodeDict_t();
+
+        public uint Owner { get { return getUInt("client"); } }
+        public DTime Date { get { return getDate("date"); } }
+
+        public override bool InitMembers(IDbConnection conn, IDbTransaction tran)
+        {
+            return new DataRecord.Manager("ccprecords").Load(Id, conn, records_);
+        }
+
+        public DataRecord Record(string code)
+        {
+            DataRecord r;
+            return records_.TryGetValue(code, out r) ? r : null;
+        }
+
+        public string RecordValue(string code)
+        {
+            var r = Record(code);
+            return r == null ? "" : r.Value;
+        }
+
+        /// <summary>The value of the code: its text, the lines of a list (lst...), or null when it has none.</summary>
+        public object getValue(string code)
+        {
+            var r = Record(code);
+            if (r == null || r.Value == "") return null;
+            return code.StartsWith("lst") ? (object)r.Value.Split('\n') : r.Value;
+        }
+
+        /// <summary>The client's care plan on the date: the latest from before it, or null.</summary>
+        public static CCP ItemOnDate(DateTime date, ClientProfile profile, bool reload)
+        {
+            var list = new List_t();
+            LoadList(SqlMacros.QueryCommand(string.Format("select * from ccp where client = {0} and date <= {1} order by date desc, id desc limit 1",
+                profile.Client.Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null), list);
+            return list.FirstOrDefault();
+        }
+    }
+
+    #endregion
+
     #region Lists
 
     private static bool Load(string where, IDbConnection conn, List_t list)

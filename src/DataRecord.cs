@@ -184,7 +184,7 @@ public class DataRecord : Sql.IdObject<DataRecord>
 
         public string value_ = "text";
         public string sort_ = "sort";
-        public string owner_ = "owner ";
+        public string owner_ = "owner";
         public string code_ = "code";
 
         public string table_ = "";//!!! need by SetDBTable

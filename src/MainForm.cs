@@ -16,6 +16,16 @@ public class MainForm : Form
         Entry("Clients by City", f => new Reports.ClientsByCity()),
         Entry("Clients by Doctor", f => new Reports.ClientsByDoctor()),
         Entry("Full Client List", f => new Reports.FullClientList()),
+        Entry("Client Information", f => f.SelectedClients.Count == 0 ? null : new Reports.ClientInformation(f.SelectedClients[0], f.Day.Date)),
+        Entry("Client Emergency Information", f => f.SelectedClients.Count == 0 ? null : new Reports.ClientEmergencyInformation(f.SelectedClients[0], f.Day.Date)),
+        Entry("Client Care Plan", f => {
+            var ccp = f.SelectedClients.Count == 0 ? null : Client.CCP.ItemOnDate(f.Day.Date, f.SelectedClients[0].Profile, false);
+            return ccp == null ? null : new Reports.CCPReport(f.SelectedClients[0], ccp); }),
+        Entry("CCNF Letters", f => f.SelectedClients.Count == 0 ? null : new Reports.CCNFReport(Letter.ClientLetters(f.SelectedClients[0], "CCNF"))),
+        Entry("MIF Letters", f => f.SelectedClients.Count == 0 ? null : new Reports.MIFReport(Letter.ClientLetters(f.SelectedClients[0], "MIF"))),
+        Entry("Medication Profile", f => {
+            var profile = f.SelectedClients.Count == 0 ? null : Client.MedProfile.ItemOnDate(f.Day.Date, f.SelectedClients[0].Profile, false);
+            return profile == null ? null : new Reports.MedProfileReport(f.SelectedClients[0], profile); }),
     };
 
     private static KeyValuePair<string, Func<ReportFilter, PrintReport>> Entry(string title, Func<ReportFilter, PrintReport> create)

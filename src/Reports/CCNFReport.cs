@@ -509,5 +509,11 @@ namespace Reports
         }
       }
     }
+
+    // PrintReport's helpers take ref: these take the calls above, that pass out
+    void PrintString(PrintPageEventArgs e, string text, string style, RectangleF rect, out SizeF size) { size = new SizeF(); PrintString(e, text, style, rect, ref size); }
+    void PrintString(PrintPageEventArgs e, string text, string style, RectangleF rect, out SizeF size, bool onlysize) { size = new SizeF(); PrintString(e, text, style, rect, ref size, onlysize); }
+    void PrintCheckBox(PrintPageEventArgs e, float x, bool check, string text, string style, RectangleF rect, out RectangleF realRect, bool onlySize, Pen pen) { realRect = new RectangleF(); PrintCheckBox(e, x, check, text, style, rect, ref realRect, onlySize, pen); }
+    void PrintCentralCheckBox(PrintPageEventArgs e, bool check, string text, string style, RectangleF rect, out RectangleF realRect, bool onlySize, Pen pen) { realRect = new RectangleF(); PrintCentralCheckBox(e, check, text, style, rect, ref realRect, onlySize, pen); }
   }
 }

@@ -14,7 +14,7 @@ namespace Reports
     /// <summary>
     /// Summary description for ClientEmergencyInformation.
     /// </summary>
-    public class ClientEmergencyInformation : Reports.PrintReport
+    public class ClientEmergencyInformation : PrintReport
     {	
         // 'dt_' is the date the report is printed
         DateTime dt_;

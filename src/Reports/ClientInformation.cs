@@ -13,7 +13,7 @@ namespace Reports
     /// <summary>
     /// Summary description for ClientInformation.
     /// </summary>
-    public class ClientInformation : Reports.PrintReport
+    public class ClientInformation : PrintReport
     {
         // 'dt_' is the date the report is printed
         DateTime dt_;

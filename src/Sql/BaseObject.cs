@@ -27,7 +27,7 @@ namespace Sql
             set { set(name, value); }
         }
 
-        public object get(string name)
+        public virtual object get(string name)
         {
             object v;
             return values_.TryGetValue(name, out v) ? v : null;
@@ -170,6 +170,17 @@ namespace Sql
             id_ = (uint)id;
             values_["id"] = id_;
             return true;
+        }
+
+        /// <summary>Helpers called as Utils.xxx from the derived classes.</summary>
+        public static class Utils
+        {
+            /// <summary>The objects in one text: "Type:value" each, escaped, joined by ';'.</summary>
+            public static string PackTypeObjectList(object[] list)
+            {
+                return string.Join(";", list.Select(o => o == null ? ":" : o.GetType().Name + ":" +
+                    Uri.EscapeDataString(Convert.ToString(o, CultureInfo.InvariantCulture))));
+            }
         }
 
         /// <summary>Helpers called as Sql.xxx from the derived classes.</summary>

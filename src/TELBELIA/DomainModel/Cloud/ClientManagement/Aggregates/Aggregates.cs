@@ -1,0 +1,1 @@
+namespace TELBELIA.DomainModel.Cloud.ClientManagement.Aggregates { }

@@ -1,0 +1,1 @@
+namespace TELBELIA.Persistence.Facade.ClientManagement { }
