@@ -75,3 +75,29 @@ ALTER TABLE clients ADD COLUMN IF NOT EXISTS CaseManager INT UNSIGNED, ADD COLUM
 -- the billing database: eligibility, claims and the web robot's tasks
 CREATE DATABASE IF NOT EXISTS billing CHARACTER SET utf8mb4;
 USE billing;
+
+-- issue 3: client lists and exports
+USE enterprise;
+ALTER TABLE clients ADD COLUMN IF NOT EXISTS remoteId INT, ADD COLUMN IF NOT EXISTS RealBirthday DATE,
+  ADD COLUMN IF NOT EXISTS EmName1 VARCHAR(100), ADD COLUMN IF NOT EXISTS EmPhone1H VARCHAR(30), ADD COLUMN IF NOT EXISTS EmPhone1W VARCHAR(30),
+  ADD COLUMN IF NOT EXISTS EmName2 VARCHAR(100), ADD COLUMN IF NOT EXISTS EmPhone2H VARCHAR(30), ADD COLUMN IF NOT EXISTS EmPhone2W VARCHAR(30);
+ALTER TABLE company ADD COLUMN IF NOT EXISTS facility INT;
+-- a client's visits to an emergency room
+CREATE TABLE IF NOT EXISTS emergencyroom (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE NOT NULL,
+  hospital VARCHAR(100), notes VARCHAR(500)
+);
+-- the same visits as the cloud keeps them: by the client's remoteId and the company's facility
+CREATE TABLE IF NOT EXISTS clientemergencyroom (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT NOT NULL, facility INT NOT NULL, date DATE NOT NULL,
+  hospital VARCHAR(100), note VARCHAR(500)
+);
+
+-- issue 3: eligibility answers of the web robot (CALSAVIA.Eligibility), one per member
+USE billing;
+CREATE TABLE IF NOT EXISTS eligibility (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, member VARCHAR(30) NOT NULL, dob DATE,
+  lastname VARCHAR(60), firstname VARCHAR(60), middle VARCHAR(60), address1 VARCHAR(200), address2 VARCHAR(200),
+  city VARCHAR(60), state VARCHAR(20), zip VARCHAR(20), eligible INT UNSIGNED, provider_name VARCHAR(200),
+  date DATETIME DEFAULT CURRENT_TIMESTAMP, KEY (member)
+);

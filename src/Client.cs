@@ -115,6 +115,62 @@ public class Client : Sql.IdObject<Client>
         }
     }
 
+    #region Client lists and exports
+
+    /// <summary>The real address in one line: "address, APT: room, city state, zip".</summary>
+    public string FullRealAddress
+    {
+        get
+        {
+            string address = getString("r_address") + ", ";
+            if (getString("r_room").Length > 0) address += "APT: " + getString("r_room") + ", ";
+            address += getString("r_city") + " " + getString("r_state") + ", " + getString("r_zip");
+            return address.Trim(new char[] { ' ', ',' });
+        }
+    }
+
+    /// <summary>The client's id in the cloud (column `remoteId`), or null.</summary>
+    public int? RemoteId { get { return get("remoteId") == null ? (int?)null : getInt("remoteId"); } }
+
+    /// <summary>Where the client's dated items are kept.</summary>
+    public ClientProfile Storage { get { return Profile; } }
+
+    /// <summary>
+    /// A visit of the client to an emergency room: the row of `emergencyroom`.
+    /// </summary>
+    public class EmergencyRoom : CMN.DBItem<EmergencyRoom>
+    {
+        public DTime Date { get { return getDate("date"); } }
+        public string Hospital { get { return getString("hospital"); } }
+        public string Notes { get { return getString("notes"); } }
+
+        /// <summary>The client's visits from one date to the other.</summary>
+        public static List_t Get(ClientProfile storage, DateTime from, DateTime to)
+        {
+            var list = new List_t();
+            LoadList(SqlMacros.QueryCommand(string.Format("select * from emergencyroom where client = {0} and date between {1} and {2} order by date, id",
+                storage.Client.Id, SqlMacros.SqlValue(from.Date), SqlMacros.SqlValue(to.Date)), DBUtils.OpenConnection, null), list);
+            return list;
+        }
+    }
+
+    /// <summary>
+    /// Which clients to take: those enrolled in a month (1-12; 0: any).
+    /// </summary>
+    public class SearchFilter
+    {
+        public int EnrollInMonth = 0;
+
+        public bool Check(Client client)
+        {
+            if (EnrollInMonth == 0) return true;
+            DTime enrolled = client.EnrollDate(DateTime.Now.Date, true);
+            return enrolled != null && enrolled.Date.Month == EnrollInMonth;
+        }
+    }
+
+    #endregion
+
     #region Lists
 
     private static bool Load(string where, IDbConnection conn, List_t list)

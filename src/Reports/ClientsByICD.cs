@@ -45,6 +45,7 @@ namespace Reports
 
             // ask codes
             List<string> codes = new List<string>();
+            codes.AddRange(Client.ActiveClients(dt_).Select(c => c.ICDOnDate(dt_, false)).Where(ci => ci != null).SelectMany(ci => ClientICDFacade.Codes10(ci, true)).Select(c => c.Code + " - " + c.Description).Distinct().OrderBy(s => s));
             List<string> codes10 = new List<string>();
             AskItemList form = new AskItemList(codes.ToArray());
             if (form.ShowDialog() == DialogResult.OK)

@@ -50,7 +50,7 @@ namespace Reports
             // get data
             foreach (Client client in Client.AllClients())
             {
-                CMN.DBItem<Client.EmergencyRoom>.List_t ers = Client.EmergencyRoom.Get(client.Storage, from, to);
+                global::CMN.DBItem<Client.EmergencyRoom>.List_t ers = Client.EmergencyRoom.Get(client.Storage, from, to);
                 if (ers.Count > 0)
                 {
                     foreach (Client.EmergencyRoom er in ers)
