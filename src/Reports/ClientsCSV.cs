@@ -79,7 +79,7 @@ namespace Reports
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 System.IO.File.WriteAllText(saveFileDialog.FileName, csvString);
-                System.Diagnostics.Process.Start(System.IO.Path.GetDirectoryName(saveFileDialog.FileName));
+                try { System.Diagnostics.Process.Start(System.IO.Path.GetDirectoryName(saveFileDialog.FileName)); } catch (System.ComponentModel.Win32Exception) { } // no shell to open folders with (Mono)
             }
         }
     }
