@@ -26,6 +26,25 @@ public class MainForm : Form
         Entry("Medication Profile", f => {
             var profile = f.SelectedClients.Count == 0 ? null : Client.MedProfile.ItemOnDate(f.Day.Date, f.SelectedClients[0].Profile, false);
             return profile == null ? null : new Reports.MedProfileReport(f.SelectedClients[0], profile); }),
+        Entry("Clients' Diagnoses", f => new Reports.ClientsDiagnosisList()),
+        Entry("Clients by ICD", f => new Reports.ClientsByICD()),
+        Entry("Clients by Medication", f => new Reports.ClientsByMedication()),
+        Entry("Clients' Phones", f => new Reports.ClientsPhoneList()),
+        Entry("Clients' Eligibility", f => new Reports.ClientsEligibility()),
+        Entry("Month Admitted Clients", f => new Reports.MonthAdmittedClients()),
+        Entry("Birthdays (by date)", f => new Reports.ClientsBirthdays(true)),
+        Entry("Birthdays (by name)", f => new Reports.ClientsBirthdays(false)),
+        Entry("Discharge Report", f => new Reports.DischargeReport()),
+        Entry("Emergency Room", f => new Reports.EmergencyRoomReport()),
+        Entry("Emergency Room (cloud)", f => new Reports.ClientEmergencyRoomReport()),
+        Entry("Level of Care", f => new Reports.LevelOfCareReport()),
+        Entry("Peggy Letter", f => new Reports.PeggyLetter()),
+        Entry("Clients CSV", f => new Reports.ClientsCSV()),
+        Entry("Enrolled Clients CSV", f => new Reports.ClientEnrollCSV(true)),
+        Entry("Discharged Clients CSV", f => new Reports.ClientEnrollCSV(false)),
+        Entry("Clients Excel", f => new Reports.ClientsExcel()),
+        Entry("Enrolled Clients Excel", f => new Reports.ClientEnrollExcel(true)),
+        Entry("Discharged Clients Excel", f => new Reports.ClientEnrollExcel(false)),
     };
 
     private static KeyValuePair<string, Func<ReportFilter, PrintReport>> Entry(string title, Func<ReportFilter, PrintReport> create)
