@@ -75,3 +75,15 @@ ALTER TABLE clients ADD COLUMN IF NOT EXISTS CaseManager INT UNSIGNED, ADD COLUM
 -- the billing database: eligibility, claims and the web robot's tasks
 CREATE DATABASE IF NOT EXISTS billing CHARACTER SET utf8mb4;
 USE billing;
+
+-- forms for the selected clients: the programs and the clients' program changes; the week schedule set by an operation
+USE enterprise;
+CREATE TABLE IF NOT EXISTS programs (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100), providertype INT UNSIGNED
+);
+CREATE TABLE IF NOT EXISTS clientprograms (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE NOT NULL, program INT UNSIGNED NOT NULL
+);
+CREATE TABLE IF NOT EXISTS schedule_daycare_week (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, operation INT UNSIGNED NOT NULL, units INT UNSIGNED, weekplan VARCHAR(7)
+);

@@ -115,6 +115,57 @@ public class Client : Sql.IdObject<Client>
         }
     }
 
+    #region Forms
+
+    /// <summary>A change of the client's program (table `clientprograms`); the programs are the rows of `programs`.</summary>
+    public class ProgramItem : StateDataItem
+    {
+        /// <summary>The Medicaid provider type of the program.</summary>
+        public static TELBELIA.DomainModel.Billing.MedicaidProviderType ProviderType(uint program)
+        {
+            object type = SqlMacros.QueryCommand("select providertype from programs where id = " + program, DBUtils.OpenConnection, null).ExecuteScalar();
+            return (TELBELIA.DomainModel.Billing.MedicaidProviderType)(type == null || type is DBNull ? 0 : Convert.ToInt32(type));
+        }
+    }
+
+    /// <summary>The client's program on the date: the latest change from before it, or 0.</summary>
+    public uint Program(DateTime date)
+    {
+        object program = SqlMacros.QueryCommand(string.Format("select program from clientprograms where client = {0} and date <= {1} order by date desc, id desc limit 1",
+            Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null).ExecuteScalar();
+        return program == null ? 0 : Convert.ToUInt32(program);
+    }
+
+    /// <summary>
+    /// A change of the client's week schedule: an operation (its date) with its row of `schedule_daycare_week`
+    /// (the days a week, and the plan: one letter a week day from Sunday, as MOW's EVNENIAScheduleInfo reads it).
+    /// </summary>
+    public class Schedule : Common.DataItem
+    {
+        public int UnitsPerWeek;
+        private string plan_;
+
+        public string WeekPlan(int day)
+        {
+            return plan_.Length <= day ? "" : plan_.Substring(day, 1);
+        }
+
+        /// <summary>The client's schedule changes, oldest first.</summary>
+        public static List<Schedule> Load(Client client)
+        {
+            var list = new List<Schedule>();
+            using (IDataReader r = SqlMacros.QueryCommand("select o.date, w.units, w.weekplan from schedule_daycare_week w inner join operations o on o.id = w.operation where o.client = "
+                + client.Id + " order by o.date, o.id", DBUtils.OpenConnection, null).ExecuteReader())
+            {
+                while (r.Read())
+                    list.Add(new Schedule { Date = new DTime(r.GetDateTime(0)), UnitsPerWeek = r.IsDBNull(1) ? 0 : Convert.ToInt32(r.GetValue(1)), plan_ = r.IsDBNull(2) ? "" : r.GetString(2) });
+            }
+            return list;
+        }
+    }
+
+    #endregion
+
     #region Lists
 
     private static bool Load(string where, IDbConnection conn, List_t list)

@@ -17,6 +17,8 @@ public class ClientProfile
     {
         if (type == typeof(Client.EnrollItem))
             return client_.Operations.Cast<Common.DataItem>().ToList();
+        if (type == typeof(Client.Schedule))
+            return Client.Schedule.Load(client_).Cast<Common.DataItem>().ToList();
         return new List<Common.DataItem>();
     }
 }

@@ -200,6 +200,10 @@ namespace RepTable
             Add(0, Rows.Count, " ", "");
             Rows[Rows.Count - 1].Height = height;
         }
+        public Text Add(int col, int row, string text)
+        {
+            return Add(col, row, text, "");
+        }
         public Text Add(int col, int row, string text, string style)
         {
             AddRows(row);

@@ -60,7 +60,7 @@ namespace Reports
         public override bool PreloadData(IDbConnection conn)
         {
             // load data and initialize variables
-            clients_ = Reports.Filter.SelectedClients;
+            clients_ = Filter.SelectedClients;
             return (true);
         }
         #endregion

@@ -27,7 +27,7 @@ namespace Reports
         public override bool PreloadData(IDbConnection conn)
         {
             // load data and initialize variables
-            clients_ = Reports.Filter.SelectedClients;
+            clients_ = Filter.SelectedClients;
             dt_ = Filter.Day.Date;
             return (true);
         }

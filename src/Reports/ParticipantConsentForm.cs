@@ -21,7 +21,7 @@ namespace Reports
         public override bool PreloadData(IDbConnection conn)
         {
             // Print all selected clients
-            clients_ = Reports.Filter.SelectedClients;
+            clients_ = Filter.SelectedClients;
             return (true);
         }
 

@@ -37,7 +37,7 @@ namespace Reports
     
     public override bool PreloadData(System.Data.IDbConnection conn)
     {
-      clients_ = Filter.SelectedClients;
+      if (clients_.Count == 0) clients_ = Filter.SelectedClients;
       if (interval_)
       {
         from_ = Filter.Day;

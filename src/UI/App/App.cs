@@ -1,0 +1,2 @@
+// Named only in the using lines of the reports.
+namespace UI.App { }
