@@ -76,11 +76,11 @@ ALTER TABLE clients ADD COLUMN IF NOT EXISTS CaseManager INT UNSIGNED, ADD COLUM
 CREATE DATABASE IF NOT EXISTS billing CHARACTER SET utf8mb4;
 USE billing;
 
--- forms for the selected clients: the programs and the clients' program changes; the week schedule set by an operation
+-- forms for the selected clients: the programs (their Medicaid provider type) and a client's program from a date on;
+-- a client's week schedule set by an operation
 USE enterprise;
-CREATE TABLE IF NOT EXISTS programs (
-  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100), providertype INT UNSIGNED
-);
+CREATE TABLE IF NOT EXISTS programs (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+ALTER TABLE programs ADD COLUMN IF NOT EXISTS providertype INT UNSIGNED;
 CREATE TABLE IF NOT EXISTS clientprograms (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE NOT NULL, program INT UNSIGNED NOT NULL
 );
