@@ -34,7 +34,7 @@ public class MainForm : Form
         Entry("TB Test", f => new Reports.TbTest()),
         Entry("Schedule Changes (from the day)", f => new Reports.ScheduleChanges(true)),
         Entry("Schedule Changes", f => new Reports.ScheduleChanges(false)),
-        Entry("Schedule Changes (first client)", f => f.SelectedClients.Count == 0 ? new Reports.ScheduleChanges(false) : new Reports.ScheduleChanges(f.SelectedClients[0])),
+        Entry("Schedule Changes (first client)", f => f.SelectedClients.Count == 0 ? null : new Reports.ScheduleChanges(f.SelectedClients[0])),
     };
 
     private static KeyValuePair<string, Func<ReportFilter, PrintReport>> Entry(string title, Func<ReportFilter, PrintReport> create)
