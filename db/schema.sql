@@ -154,3 +154,11 @@ CREATE TABLE IF NOT EXISTS eligibility (
   city VARCHAR(60), state VARCHAR(20), zip VARCHAR(20), eligible INT UNSIGNED, provider_name VARCHAR(200),
   date DATETIME DEFAULT CURRENT_TIMESTAMP, KEY (member)
 );
+
+-- forms for the selected clients: the programs (their Medicaid provider type) and a client's program from a date on;
+-- a client's week schedule set by an operation
+USE enterprise;
+ALTER TABLE programs ADD COLUMN IF NOT EXISTS providertype INT UNSIGNED;
+CREATE TABLE IF NOT EXISTS schedule_daycare_week (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, operation INT UNSIGNED NOT NULL, units INT UNSIGNED, weekplan VARCHAR(7)
+);
