@@ -75,3 +75,34 @@ ALTER TABLE clients ADD COLUMN IF NOT EXISTS CaseManager INT UNSIGNED, ADD COLUM
 -- the billing database: eligibility, claims and the web robot's tasks
 CREATE DATABASE IF NOT EXISTS billing CHARACTER SET utf8mb4;
 USE billing;
+
+-- lookups: special marks (here, the local copy of TELBELIA's and the PCS database's), member versions, referral sources
+USE enterprise;
+CREATE TABLE IF NOT EXISTS specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+CREATE TABLE IF NOT EXISTS telbelia__specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+-- one row per client, year and code (F5588, MV, ...); no id: MemberVersion.Load makes the CP entry of id-less rows
+CREATE TABLE IF NOT EXISTS member_versions (
+  client INT UNSIGNED NOT NULL, year INT UNSIGNED NOT NULL, code VARCHAR(10) NOT NULL, date DATE, text VARCHAR(500),
+  PRIMARY KEY (client, year, code)
+);
+CREATE TABLE IF NOT EXISTS billing__refferals (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+
+-- the web robot's queue and distances, and the claims it reads off the payer's site
+USE billing;
+CREATE TABLE IF NOT EXISTS tasks (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, provider VARCHAR(30), task TEXT, sort INT, status INT UNSIGNED
+);
+CREATE TABLE IF NOT EXISTS distances (
+  address1 VARCHAR(200) NOT NULL, address2 VARCHAR(200) NOT NULL, distance VARCHAR(30), PRIMARY KEY (address1, address2)
+);
+CREATE TABLE IF NOT EXISTS icnclaims (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, icn INT UNSIGNED, provider VARCHAR(30), tcn BIGINT UNSIGNED,
+  member VARCHAR(30), startDate DATE, throughDate DATE, status VARCHAR(30), amount DECIMAL(10,2),
+  daterecord TIMESTAMP DEFAULT CURRENT_TIMESTAMP
+);
+CREATE VIEW IF NOT EXISTS vicnclaims AS SELECT * FROM icnclaims;
+
+-- the PCS database (special marks)
+CREATE DATABASE IF NOT EXISTS pss CHARACTER SET utf8mb4;
+USE pss;
+CREATE TABLE IF NOT EXISTS specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));

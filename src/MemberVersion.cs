@@ -90,7 +90,7 @@ public class MemberVersion : Sql.IdObject<MemberVersion> {
     static public bool Load(IDbConnection conn) {
         cd_.Clear();
         BaseObject<MemberVersion>.List_t list = new BaseObject<MemberVersion>.List_t();
-        bool succes = LoadList(SqlMacros.QueryCommand("select * from member_versions", conn, null), list);
+        bool succes = LoadList(SqlMacros.QueryCommand("select * from member_versions order by code = 'MV' desc", conn, null), list);
         foreach (var v in list) {
             Add(v);
             if (v.Id == 0 && v.Code == "F5588") {

@@ -280,7 +280,7 @@ public class ViewClaimsRequest
 			renProviderId_ = renProviderId;
 			refProviderId_ = refProviderId;
 			refNumber_ = refNumber;
-			amount_ = amount == 0 ? "00.00" : string.Format("{0}", amount).Replace(",", ".");
+			amount_ = amount == 0 ? "00.00" : string.Format("{0:00.00}", amount).Replace(",", ".");
 			proccode_ = proccode;
 			mod1_ = mod1;
 			if (amount_.Length == 2) amount_ += ".";
@@ -376,7 +376,7 @@ public class ViewClaimsRequest
 					Request.UID = r.GetAttribute("uid");
 					Request.Type = r.GetAttribute("type");
 					memberID_ = r.GetAttribute("memberID");
-					provider_ = r.GetAttribute("provider");
+					provider_ = r.GetAttribute("providerID");
 					if (request_.Type == "view_eligibility") { bResult = true; }
 					break;
 				}

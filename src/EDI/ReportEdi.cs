@@ -232,7 +232,7 @@ namespace EDI
                     rc += text;
 
                 }
-                rc += scheme.SubElementSeparator + scheme.SegmentTerminator + "\r\n";
+                rc += scheme.ElementSeparator + scheme.SubElementSeparator + scheme.SegmentTerminator + "\r\n";
                 foreach (GSElement gs in GSList)
                 {
                     rc += gs.ToText();

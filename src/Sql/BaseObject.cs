@@ -110,6 +110,14 @@ namespace Sql
             return true;
         }
 
+        /// <summary>Typed reads of one column into a member; NULL leaves the member as it is.</summary>
+        public static bool ReadUInt(IDataReader r, string name, ref uint v) { object o = r[name]; if (o is DBNull) return false; v = Convert.ToUInt32(o); return true; }
+        public static bool ReadULong(IDataReader r, string name, ref ulong v) { object o = r[name]; if (o is DBNull) return false; v = Convert.ToUInt64(o); return true; }
+        public static bool ReadFloat(IDataReader r, string name, ref float v) { object o = r[name]; if (o is DBNull) return false; v = Convert.ToSingle(o); return true; }
+        public static bool ReadString(IDataReader r, string name, ref string v) { object o = r[name]; if (o is DBNull) return false; v = Convert.ToString(o, CultureInfo.InvariantCulture); return true; }
+        public static bool ReadDateTime(IDataReader r, string name, ref DateTime v) { object o = r[name]; if (o is DBNull) return false; v = Convert.ToDateTime(o); return true; }
+        public static bool ReadDTime(IDataReader r, string name, ref CMN.DTime v) { DateTime d = default(DateTime); if (!ReadDateTime(r, name, ref d)) return false; v = new CMN.DTime(d); return true; }
+
         private void Store(string name, object v)
         {
             v = DbValue(v);
