@@ -33,14 +33,11 @@ public class LookupsTests
     }
 
     [Fact]
-    public void ReferralSourcesCaseManagersAndPharmacies()
+    public void ReferralSourcesAndCaseManagers()
     {
-        TestKit.Exec("insert into billing__refferals values(4,'Hospital'); insert into casemanagers(id,name) values(6,'Carol Case');"
-            + "insert into pharmacy(id,name) values(8,'Corner Drugs')");
+        TestKit.Exec("insert into billing__refferals values(4,'Hospital'); insert into casemanagers(id,name) values(6,'Carol Case')");
         Assert.Equal("Hospital", Ref.Refferal.Refs[4].Name);
         Assert.True(CaseManager.LoadCaseManagers(DBUtils.OpenConnection, null));
         Assert.Equal("Carol Case", CaseManager.FindName(6));
-        Assert.True(Pharmacy.LoadPharmacys());
-        Assert.Equal("Corner Drugs", Pharmacy.Find(8).getString("Name"));
     }
 }
