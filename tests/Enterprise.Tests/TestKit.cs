@@ -29,6 +29,7 @@ public static class TestKit
             while (r.Read()) tables.Add(r.GetString(0));
         foreach (var table in tables)
             Exec("delete from " + table);
+        Doctor.Reset();
         Exec("insert into company(name,address,city,state,zip,phone,fax) values('Sunrise Day Care','12 Main St','Springfield','IL','62701','217-555-0100','217-555-0101')");
     }
 
