@@ -152,6 +152,12 @@ public class PrintReport
 
     List<Bitmap> images_ = new List<Bitmap>();
 
+    // Mono gives the paper's portrait bounds for a landscape page too
+    private static Rectangle PageBounds(PrintPageEventArgs e) {
+        var b = e.PageBounds;
+        return e.PageSettings.Landscape && b.Width < b.Height ? new Rectangle(b.X, b.Y, b.Height, b.Width) : b;
+    }
+
     private void doc__PrintPage(object sender, PrintPageEventArgs e) {
         currentPage_++;
 
@@ -165,7 +171,7 @@ public class PrintReport
             if (currentPage_ == 1)
                 pageImages_.Clear();
 
-            Bitmap pageImage = new Bitmap(e.PageBounds.Width, e.PageBounds.Height, e.Graphics);
+            Bitmap pageImage = new Bitmap(PageBounds(e).Width, PageBounds(e).Height, e.Graphics);
             pageImage.SetResolution(100f, 100f);
             var subGraph = Graphics.FromImage(pageImage);
             subGraph.PageUnit = GraphicsUnit.Inch;
@@ -198,7 +204,7 @@ public class PrintReport
 
             if (ImageSavePath != null && ImagePrefixe != null)
             {
-                Bitmap pageImage = new Bitmap(e.PageBounds.Width, e.PageBounds.Height, e.Graphics);
+                Bitmap pageImage = new Bitmap(PageBounds(e).Width, PageBounds(e).Height, e.Graphics);
                 pageImage.SetResolution(100f, 100f);
                 var subGraph = Graphics.FromImage(pageImage);
                 subGraph.PageUnit = GraphicsUnit.Inch;
@@ -210,7 +216,7 @@ public class PrintReport
         }
         else if (RotatedPages.Contains(currentPage_) && !doc_.PrintController.IsPreview)
         {
-            Bitmap pageImage = new Bitmap(e.PageBounds.Width, e.PageBounds.Height, e.Graphics);
+            Bitmap pageImage = new Bitmap(PageBounds(e).Width, PageBounds(e).Height); // libgdiplus can't RotateFlip the PArgb bitmap made from a Graphics
             pageImage.SetResolution(100f, 100f);
             var subGraph = Graphics.FromImage(pageImage);
             subGraph.PageUnit = GraphicsUnit.Inch;
@@ -219,7 +225,7 @@ public class PrintReport
             pageImage.RotateFlip(RotateFlipType.Rotate180FlipNone);
             RectangleF rect = new RectangleF(0, 0, pageImage.Width / pageImage.HorizontalResolution, pageImage.Height / pageImage.VerticalResolution);
             RectangleF rect1 = new RectangleF(0, 0, pageImage.Width, pageImage.Height);
-            e.Graphics.DrawImage(pageImage, rect, rect1,GraphicsUnit.Pixel);
+            e.Graphics.DrawImage(pageImage, rect); // libgdiplus shrinks a pixel source rectangle on a printer page
             e.Graphics.Flush();
         }
         else
@@ -232,7 +238,7 @@ public class PrintReport
             {
                 for (int t = 0; t < images_.Count; t++)
                 {
-                    images_[t].Save(ImageSavePath + "\\" + ImagePrefixe + (images_.Count == 1 ? "" : "_page_"+(t+1)) + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                    images_[t].Save(Path.Combine(ImageSavePath, ImagePrefixe + (images_.Count == 1 ? "" : "_page_"+(t+1)) + ".jpg"), System.Drawing.Imaging.ImageFormat.Jpeg);
                 }
             }
 
@@ -309,7 +315,9 @@ public class PrintReport
         return;
     }
     virtual public void PrintPage(PrintPageEventArgs e, Graphics g){
-        PrintPage(e);
+        var ge = new PrintPageEventArgs(g, e.MarginBounds, e.PageBounds, e.PageSettings);
+        PrintPage(ge);
+        e.HasMorePages = ge.HasMorePages;
     }
 
     public void AddStandartHeader(PrintPageEventArgs e, BaseElement main) {
