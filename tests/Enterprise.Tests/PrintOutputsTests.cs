@@ -74,9 +74,9 @@ public class PrintOutputsTests
         };
         timer.Start();
         Print(report);
+        Assert.Equal(pages, PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount);
         for (int p = 1; p <= pages; p++)
-            Assert.True(Ink(Render(pdf, p)).Item1 > 0.01, "ink " + Ink(Render(pdf, p)).Item1);
-        Assert.False(File.Exists(Path.Combine(dir, "page" + (pages + 1) + ".png")));
+            Assert.True(Ink(Render(pdf, p)).Item1 > 0.01); // the page's table and names
     }
 
     [Fact]
