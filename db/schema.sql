@@ -75,3 +75,18 @@ ALTER TABLE clients ADD COLUMN IF NOT EXISTS CaseManager INT UNSIGNED, ADD COLUM
 -- the billing database: eligibility, claims and the web robot's tasks
 CREATE DATABASE IF NOT EXISTS billing CHARACTER SET utf8mb4;
 USE billing;
+
+-- dictionary and comment editors: the lookup tables they edit, and the history of the users' changes
+USE enterprise;
+CREATE TABLE IF NOT EXISTS hospitals (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100), address VARCHAR(200), phone VARCHAR(30)
+);
+-- password: SHA-256 hash in Base64
+CREATE TABLE IF NOT EXISTS users (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(60) NOT NULL, password VARCHAR(100)
+);
+-- type 1: users; text: "column<=>value<;>..." of the changed row, NULL when it was deleted
+CREATE TABLE IF NOT EXISTS history (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, object INT UNSIGNED NOT NULL, type INT UNSIGNED NOT NULL,
+  text VARCHAR(250), user INT UNSIGNED, flags INT, date DATETIME
+);

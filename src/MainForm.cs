@@ -78,6 +78,22 @@ public class MainForm : Form
 
         Controls.AddRange(new Control[] { reportList_, clients_, preview_, export_, Menu });
         MainMenuStrip = Menu;
+
+        var dictionaries = new ToolStripMenuItem("Dictionaries");
+        foreach (var format in DataModel.TableFormat.All)
+        {
+            var f = format;
+            dictionaries.DropDownItems.Add(f.Title, null, (s, e) => OpenDictionary(f).Show(this));
+        }
+        Menu.Items.Add(dictionaries);
+    }
+
+    /// <summary>The editor of a dictionary table (the comments' editor for table comments), loaded.</summary>
+    public static UI.DictionaryForm OpenDictionary(DataModel.TableFormat format)
+    {
+        var form = format.Name == "comments" ? new UI.CommentsForm(format) : new UI.DictionaryForm(format);
+        form.RefreshDictionary();
+        return form;
     }
 
     private PrintReport SelectedReport()

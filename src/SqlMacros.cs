@@ -34,6 +34,12 @@ public static class SqlMacros
         return SqlValue(v.ToString());
     }
 
+    /// <summary>The literal of a field's value in a dictionary table.</summary>
+    public static string SqlValue(object v, string field, DataModel.TableFormat format)
+    {
+        return SqlValue(v);
+    }
+
     public static string InsertQuery(string table, Dictionary<string, object> values, string idField)
     {
         var cols = values.Keys.Where(k => !string.Equals(k, idField, StringComparison.OrdinalIgnoreCase)).ToList();

@@ -225,7 +225,7 @@ namespace UI
          String new_pass = "";
          try
          {
-            new_pass = value as String;
+            new_pass = value == null || value is DBNull ? null : value.ToString();
             if (format_.ContainFieldLabel(name, "SHA256") && new_pass.StartsWith("--"))
             {
                new_pass = new_pass.Substring(2);
