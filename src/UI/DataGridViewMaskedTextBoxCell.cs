@@ -38,12 +38,15 @@ namespace UI
                                                     DataGridViewCellStyle dataGridViewCellStyle)
       {
          // Always call the base class member implementation to set initial text
+         // (but for the masked control: Mono's base puts a TextBox of its own in its place)
+         if (!(this.DataGridView.EditingControl is DataGridViewMaskedTextBoxControl))
          base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
 
          // Get the custom editing control.
          DataGridViewMaskedTextBoxControl editingControlLocal = this.DataGridView.EditingControl as DataGridViewMaskedTextBoxControl;
          if (editingControlLocal != null)
          {
+            editingControlLocal.Mask = Mask; // before the text, which a later mask change would clear
             // Get the formatted value to use for the masked text.
             if (this.Value == null || this.Value is DBNull) editingControlLocal.Text = (string)DefaultNewRowValue;
             else editingControlLocal.Text = (string)this.Value;

@@ -97,7 +97,7 @@ namespace UI
          // Copy the desired cell configurations from our cell
          DataGridViewMaskedTextBoxCell cell =
             dataGridView.CurrentCell as DataGridViewMaskedTextBoxCell;
-         if (cell != null)
+         if (cell != null && Mask != cell.Mask) // Mono clears the text on every Mask set
          {
             Mask = cell.Mask;
          }

@@ -24,6 +24,19 @@ namespace UI
          format_ = format;
          gvTable.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
          this.Text = format.Title;
+         // Mono's grid removes the selected rows on Delete without raising UserDeletingRow: ask here first,
+         // and keep selected only the rows to remove
+         if (Type.GetType("Mono.Runtime") != null)
+            gvTable.KeyDown += (s, e) =>
+            {
+               if (e.KeyCode != Keys.Delete) return;
+               foreach (DataGridViewRow row in new System.Collections.ArrayList(gvTable.SelectedRows))
+               {
+                  var args = new DataGridViewRowCancelEventArgs(row);
+                  gvTable_UserDeletingRow(gvTable, args);
+                  row.Selected = !args.Cancel;
+               }
+            };
       }
 
       public DataModel.TableFormat Format

@@ -1,0 +1,93 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+public class DictionaryEditorTests
+{
+    public DictionaryEditorTests()
+    {
+        TestKit.Reset();
+    }
+
+    static string Rows(string sql)
+    {
+        var rows = new System.Collections.Generic.List<string>();
+        using (var r = SqlMacros.QueryCommand(sql, DBUtils.OpenConnection).ExecuteReader())
+            while (r.Read()) rows.Add(string.Join("|", Enumerable.Range(0, r.FieldCount).Select(i => Convert.ToString(r.GetValue(i)))));
+        return string.Join(";", rows);
+    }
+
+    /// <summary>The editor of the table, opened as the main window's menu opens it.</summary>
+    static DataGridView Open(string table, out UI.DictionaryForm form)
+    {
+        form = MainForm.OpenDictionary(DataModel.TableFormat.All.First(f => f.Name == table));
+        form.Show();
+        Application.DoEvents();
+        return (DataGridView)typeof(UI.DictionaryForm).GetField("gvTable", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+    }
+
+    /// <summary>Types the text into the cell's editing control and leaves the cell.</summary>
+    static void Type(DataGridView grid, int row, string column, string text)
+    {
+        grid.CurrentCell = grid.Rows[row].Cells[column];
+        Assert.True(grid.BeginEdit(true));
+        grid.EditingControl.Text = text;
+        grid.EndEdit();
+    }
+
+    /// <summary>Presses Delete on the row and answers the question with the button.</summary>
+    static void Delete(DataGridView grid, int row, string answer)
+    {
+        grid.ClearSelection();
+        grid.Rows[row].Selected = true;
+        var timer = new Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text == "Delete").ToList())
+                foreach (Button b in box.Controls.OfType<Button>().Where(b => b.Text.Replace("&", "") == answer))
+                {
+                    timer.Stop();
+                    b.PerformClick();
+                }
+        };
+        timer.Start();
+        typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+        timer.Stop();
+    }
+
+    [Fact]
+    public void DoctorsEditorUpdatesInsertsAndDeletesRows()
+    {
+        TestKit.Exec("insert into doctors(id,name,phone) values(3,'Dr. Grey','217-555-0100')");
+        UI.DictionaryForm form;
+        var grid = Open("doctors", out form);
+        Assert.Equal("Doctors", form.Text);
+        Assert.Equal("3", grid.Rows[0].HeaderCell.Value);
+        Assert.False(grid.Columns.Contains("id"));
+        Assert.IsType<UI.DataGridViewMaskedTextBoxColumn>(grid.Columns["phone"]);
+
+        Type(grid, 0, "name", "Dr. Green");
+        Type(grid, 0, "phone", "2175550199");
+        Assert.True(grid.BeginEdit(true));   // entering and leaving the masked cell keeps its value
+        Assert.IsType<UI.DataGridViewMaskedTextBoxControl>(grid.EditingControl);
+        grid.EndEdit();
+        Assert.Equal("3|Dr. Green|217-555-0199", Rows("select id,name,phone from doctors"));
+
+        int row = grid.NewRowIndex;
+        Type(grid, row, "phone", "3125550100");
+        Assert.Equal(1, Convert.ToInt32(Rows("select count(*) from doctors")));   // name, not null, still empty
+        Type(grid, row, "name", "Dr. Brown");
+        string id = Rows("select id from doctors where name='Dr. Brown' and phone='312-555-0100'");
+        Assert.NotEqual("", id);
+        Assert.Equal(id, grid.Rows[row].HeaderCell.Value);
+
+        Delete(grid, 0, "No");
+        Assert.Equal("3", Rows("select id from doctors where id=3"));
+        Delete(grid, 0, "Yes");
+        Assert.Equal(id, Rows("select id from doctors"));
+        Assert.Equal(id, grid.Rows[0].HeaderCell.Value);
+        form.Close();
+    }
+}
