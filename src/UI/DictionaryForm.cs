@@ -24,9 +24,17 @@ namespace UI
          format_ = format;
          gvTable.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
          this.Text = format.Title;
-         // Mono's grid removes the selected rows on Delete without raising UserDeletingRow: ask here first,
-         // and keep selected only the rows to remove
+         // Mono's grid makes the new row a real row (with its values) only after CellEndEdit, and removes the
+         // selected rows on Delete without raising UserDeletingRow: handle the new row's edit after that, and
+         // ask before the removal, keeping selected only the rows to remove
          if (Type.GetType("Mono.Runtime") != null)
+         {
+            gvTable.CellEndEdit -= gvTable_CellEndEdit;
+            gvTable.CellEndEdit += (s, e) =>
+            {
+               if (e.RowIndex == gvTable.NewRowIndex) BeginInvoke(new Action(() => gvTable_CellEndEdit(s, e)));
+               else gvTable_CellEndEdit(s, e);
+            };
             gvTable.KeyDown += (s, e) =>
             {
                if (e.KeyCode != Keys.Delete) return;
@@ -37,6 +45,7 @@ namespace UI
                   row.Selected = !args.Cancel;
                }
             };
+         }
       }
 
       public DataModel.TableFormat Format

@@ -35,6 +35,7 @@ public class DictionaryEditorTests
         Assert.True(grid.BeginEdit(true));
         grid.EditingControl.Text = text;
         grid.EndEdit();
+        Application.DoEvents();
     }
 
     /// <summary>Presses Delete on the row and answers the question with the button.</summary>
@@ -88,6 +89,43 @@ public class DictionaryEditorTests
         Delete(grid, 0, "Yes");
         Assert.Equal(id, Rows("select id from doctors"));
         Assert.Equal(id, grid.Rows[0].HeaderCell.Value);
+        form.Close();
+    }
+
+    [Fact]
+    public void UsersEditorWritesHistoryAndStoresTypedPasswordsEncoded()
+    {
+        TestKit.Exec("insert into users(id,name) values(5,'admin')");   // the program's user (App.config)
+        UI.DictionaryForm form;
+        var grid = Open("users", out form);
+        int row = grid.NewRowIndex;
+        Type(grid, row, "name", "nurse");
+        string id = Rows("select id from users where name='nurse'");
+        Type(grid, row, "password", "--secret");
+        Assert.Equal(Utils.text.EncodeUserPasswordBase64("secret"), Rows("select password from users where id=" + id));
+        Delete(grid, row, "Yes");
+        Assert.Equal("", Rows("select id from users where id=" + id));
+        Assert.Equal(id + "|1|name<=>nurse|5;" + id + "|1|name<=>nurse|5;" + id + "|1||5",
+            Rows("select object,type,text,user from history order by id"));
+        form.Close();
+    }
+
+    [Fact]
+    public void CommentsEditorEditsOneCategoryAtATime()
+    {
+        TestKit.Exec("insert into comments(text,type,gr) values('Mammogram due',1,1),('Refused outing',3,1)");
+        UI.DictionaryForm form;
+        var grid = Open("comments", out form);
+        Assert.Equal("Mammogram due", grid.Rows[0].Cells["text"].Value);
+        Assert.Equal(2, grid.Rows.Count);
+        var types = form.TableLayout.Controls.OfType<ComboBox>().Single();
+        types.SelectedIndex = 2;   // APR
+        Assert.Equal("Refused outing", grid.Rows[0].Cells["text"].Value);
+        Type(grid, grid.NewRowIndex, "text", "Hospital stay");
+        Assert.Equal("3", Rows("select type from comments where text='Hospital stay'"));
+        var list = new Sql.BaseObject<DictItem>.List_t();
+        Assert.True(DataModel.Comment.LoadList(DataModel.Comment.Type.APR, DBUtils.OpenConnection, null, list));
+        Assert.Equal(new[] { "Hospital stay", "Refused outing" }, list.Select(c => c.Name));
         form.Close();
     }
 }
