@@ -17,20 +17,19 @@ namespace UI
             return format.Fields.Where(f => columns.Contains(f, StringComparer.OrdinalIgnoreCase)).ToList();
         }
 
-        /// <summary>Runs the statements; true when they changed a row.</summary>
+        /// <summary>Runs the statements (in the command's transaction); false, with the message in error, when they fail.</summary>
         public static bool ExecuteOnRow(IDbCommand cmd, ref string error)
         {
             try
             {
-                if (cmd.ExecuteNonQuery() > 0)
-                    return true;
-                error = cmd.CommandText + "\nno row changed";
+                cmd.ExecuteNonQuery();
+                return true;
             }
             catch (Exception e)
             {
-                error = cmd.CommandText + "\nerror: " + e.Message;
+                error = e.Message;
+                return false;
             }
-            return false;
         }
 
         public static bool ExecuteOnRow(string query, ref string error)
