@@ -193,3 +193,19 @@ CREATE VIEW IF NOT EXISTS vicnclaims AS SELECT * FROM icnclaims;
 CREATE DATABASE IF NOT EXISTS pss CHARACTER SET utf8mb4;
 USE pss;
 CREATE TABLE IF NOT EXISTS specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+
+-- dictionary and comment editors: the lookup tables they edit, and the history of the users' changes
+USE enterprise;
+CREATE TABLE IF NOT EXISTS hospitals (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100), address VARCHAR(200), phone VARCHAR(30)
+);
+-- password: SHA-256 hash in Base64
+CREATE TABLE IF NOT EXISTS users (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(60) NOT NULL, password VARCHAR(100)
+);
+-- type 1: users; text: "column<=>value<;>..." of the changed row, NULL when it was deleted
+CREATE TABLE IF NOT EXISTS history (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, object INT UNSIGNED NOT NULL, type INT UNSIGNED NOT NULL,
+  text VARCHAR(250), user INT UNSIGNED, flags INT, date DATETIME
+);
+ALTER TABLE hospitals ADD COLUMN IF NOT EXISTS address VARCHAR(200), ADD COLUMN IF NOT EXISTS phone VARCHAR(30);

@@ -24,6 +24,28 @@ namespace UI
          format_ = format;
          gvTable.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
          this.Text = format.Title;
+         // Mono's grid makes the new row a real row (with its values) only after CellEndEdit, and removes the
+         // selected rows on Delete without raising UserDeletingRow: handle the new row's edit after that, and
+         // ask before the removal, keeping selected only the rows to remove
+         if (Type.GetType("Mono.Runtime") != null)
+         {
+            gvTable.CellEndEdit -= gvTable_CellEndEdit;
+            gvTable.CellEndEdit += (s, e) =>
+            {
+               if (e.RowIndex == gvTable.NewRowIndex) BeginInvoke(new Action(() => gvTable_CellEndEdit(s, e)));
+               else gvTable_CellEndEdit(s, e);
+            };
+            gvTable.KeyDown += (s, e) =>
+            {
+               if (e.KeyCode != Keys.Delete) return;
+               foreach (DataGridViewRow row in new System.Collections.ArrayList(gvTable.SelectedRows))
+               {
+                  var args = new DataGridViewRowCancelEventArgs(row);
+                  gvTable_UserDeletingRow(gvTable, args);
+                  row.Selected = !args.Cancel;
+               }
+            };
+         }
       }
 
       public DataModel.TableFormat Format
@@ -225,7 +247,7 @@ namespace UI
          String new_pass = "";
          try
          {
-            new_pass = value as String;
+            new_pass = value == null || value is DBNull ? null : value.ToString();
             if (format_.ContainFieldLabel(name, "SHA256") && new_pass.StartsWith("--"))
             {
                new_pass = new_pass.Substring(2);
