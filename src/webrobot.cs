@@ -61,7 +61,7 @@ public class WebRobotRequest
 		string lastError = "";
 		var conn = BillingDBUtils.OpenBillingConnection;
 		var tran = conn.BeginTransaction();
-		bool bResult = ICN.Sql.ExecuteOnRow( SqlMacros.QueryCommand(sql, conn, tran), ref lastError);
+		bool bResult = UI.Sql.ExecuteOnRow( SqlMacros.QueryCommand(sql, conn, tran), ref lastError);
 		if (bResult) tran.Commit(); else tran.Rollback();
 		conn.Close();
 		return bResult;

@@ -4,7 +4,7 @@ namespace ICN.CALSAVIA
 	using System.Xml;
 	using System.Xml.Xsl;
 	using System.Collections.Generic;
-	using global::Sql;
+	using Sql;
 	using CMN;
 	using System.Data;
 	using System.Linq;
