@@ -6,9 +6,8 @@ root=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 log=/tmp/enterprise-setup.log
 pkgs="mono-devel libgdiplus xvfb xauth mariadb-server cups printer-driver-cups-pdf poppler-utils fonts-liberation"
 
-# wait for another apt/dpkg run (dpkg lock), e.g. one logging to /tmp/apt.log ending in 'done N'
-busy() { pgrep '^(apt|dpkg)' >/dev/null || { [ -f /tmp/apt.log ] && ! tail -n1 /tmp/apt.log | grep -q '^done'; }; }
-for _ in $(seq 900); do busy || break; sleep 1; done
+# wait for another apt/dpkg run (dpkg lock)
+for _ in $(seq 900); do pgrep '^(apt|dpkg)' >/dev/null || break; sleep 1; done
 missing=$(for p in $pkgs; do dpkg -s "$p" >/dev/null 2>&1 || echo "$p"; done)
 if [ -n "$missing" ]; then
   echo "installing: $missing (log $log)"

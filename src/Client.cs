@@ -76,9 +76,15 @@ public class Client : Sql.IdObject<Client>
     /// <summary>The client's diagnoses on the date: the latest `clienticd` row from before it, or null.</summary>
     public TELBELIA.DomainModel.Common.ClientICD ICDOnDate(DateTime date, bool reload)
     {
-        var list = new TELBELIA.DomainModel.Common.ClientICD.List_t();
-        TELBELIA.DomainModel.Common.ClientICD.LoadList(SqlMacros.QueryCommand(string.Format(
-            "select * from clienticd where client = {0} and date <= {1} order by date desc, id desc limit 1", Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null), list);
+        return LatestOnDate<TELBELIA.DomainModel.Common.ClientICD>("clienticd", Id, date);
+    }
+
+    /// <summary>The client's row of a dated table in effect on the date: the latest from before it, or null.</summary>
+    private static U LatestOnDate<U>(string table, uint client, DateTime date) where U : global::Sql.BaseObject<U>, new()
+    {
+        var list = new List<U>();
+        global::Sql.BaseObject<U>.LoadList(SqlMacros.QueryCommand(string.Format("select * from {0} where client = {1} and date <= {2} order by date desc, id desc limit 1",
+            table, client, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null), list);
         return list.FirstOrDefault();
     }
 
@@ -108,10 +114,7 @@ public class Client : Sql.IdObject<Client>
         /// <summary>The client's profile on the date: the latest from before it, or null.</summary>
         public static MedProfile ItemOnDate(DateTime date, ClientProfile profile, bool reload)
         {
-            var list = new List_t();
-            LoadList(SqlMacros.QueryCommand(string.Format("select * from medprofiles where client = {0} and date <= {1} order by date desc, id desc limit 1",
-                profile.Client.Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null), list);
-            return list.FirstOrDefault();
+            return LatestOnDate<MedProfile>("medprofiles", profile.Client.Id, date);
         }
     }
 
@@ -143,9 +146,7 @@ public class Client : Sql.IdObject<Client>
     /// <summary>The name of the client's program on the date (`clientprograms`, `programs`), or "".</summary>
     public string ProgramName(DateTime date)
     {
-        object name = SqlMacros.QueryCommand(string.Format("select p.name from clientprograms c join programs p on p.id = c.program " +
-            "where c.client = {0} and c.date <= {1} order by c.date desc, c.id desc limit 1", Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null).ExecuteScalar();
-        return name == null || name is DBNull ? "" : (string)name;
+        return DictName("programs", Program(date));
     }
 
     /// <summary>A column, or through a dotted path a member of the client's doctor ("Doctor.Name").</summary>
@@ -196,10 +197,7 @@ public class Client : Sql.IdObject<Client>
         /// <summary>The client's care plan on the date: the latest from before it, or null.</summary>
         public static CCP ItemOnDate(DateTime date, ClientProfile profile, bool reload)
         {
-            var list = new List_t();
-            LoadList(SqlMacros.QueryCommand(string.Format("select * from ccp where client = {0} and date <= {1} order by date desc, id desc limit 1",
-                profile.Client.Id, SqlMacros.SqlValue(date.Date)), DBUtils.OpenConnection, null), list);
-            return list.FirstOrDefault();
+            return LatestOnDate<CCP>("ccp", profile.Client.Id, date);
         }
     }
 

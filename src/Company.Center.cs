@@ -1,21 +1,11 @@
-using System.Data;
-
 /// <summary>
-/// The center's identity for the report headers: the row of `company`.
+/// The center's identity for the report headers: the row of `company` that the application service reads.
 /// </summary>
 public static class Company
 {
-    private static DictItem row_ = null;
-
     private static string Value(string column)
     {
-        if (row_ == null)
-        {
-            var list = new DictItem.List_t();
-            DictItem.LoadList(SqlMacros.QueryCommand("select * from company limit 1", DBUtils.OpenConnection, null), list);
-            row_ = list.Count > 0 ? list[0] : new DictItem();
-        }
-        return row_.getString(column);
+        return TELBELIA.Persistence.Facade.Common.ApplicationService.Current.Company.getString(column);
     }
 
     public static string Name { get { return Value("name"); } }

@@ -22,7 +22,6 @@ namespace TELBELIA.Persistence.Facade.Common
                 }
                 return company_;
             }
-            set { company_ = value; }
         }
     }
 
