@@ -7,7 +7,7 @@ USE enterprise;
 CREATE TABLE IF NOT EXISTS company (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
   name VARCHAR(100), address VARCHAR(200), city VARCHAR(60), state VARCHAR(20), zip VARCHAR(20),
-  phone VARCHAR(30), fax VARCHAR(30)
+  phone VARCHAR(30), fax VARCHAR(30), facility INT
 );
 
 CREATE TABLE IF NOT EXISTS clients (
@@ -17,7 +17,19 @@ CREATE TABLE IF NOT EXISTS clients (
   Phone1 VARCHAR(30), Phone2 VARCHAR(30),
   Address VARCHAR(200), Room VARCHAR(20), City VARCHAR(60), State VARCHAR(20), Zip VARCHAR(20),
   r_address VARCHAR(200), r_room VARCHAR(20), r_city VARCHAR(60), r_state VARCHAR(20), r_zip VARCHAR(20),
-  Doctor INT UNSIGNED, allergies VARCHAR(200)
+  Doctor INT UNSIGNED, allergies VARCHAR(200), CaseManager INT UNSIGNED, Pharmacy INT UNSIGNED,
+  DReferral DATE, DContact DATE, SSN VARCHAR(11), Sex INT UNSIGNED,
+  Marital INT UNSIGNED, Race INT UNSIGNED, County INT UNSIGNED, r_county INT UNSIGNED,
+  weight VARCHAR(20), height VARCHAR(20),
+  Medicare VARCHAR(30), MedicaidA TINYINT UNSIGNED,
+  MedicaidB TINYINT UNSIGNED, MedicaidC TINYINT UNSIGNED,
+  MedicaidD TINYINT UNSIGNED, PrivatePay TINYINT UNSIGNED,
+  Indigent TINYINT UNSIGNED, PrivateInsurance VARCHAR(100),
+  Hospital1 INT UNSIGNED, Hospital2 INT UNSIGNED,
+  AdvanceDirectives INT UNSIGNED, LivingWill INT UNSIGNED,
+  EmName1 VARCHAR(100), EmRel1 VARCHAR(60), EmPhone1H VARCHAR(30), EmPhone1W VARCHAR(30),
+  EmName2 VARCHAR(100), EmRel2 VARCHAR(60), EmPhone2H VARCHAR(30), EmPhone2W VARCHAR(30),
+  Info TEXT, remoteId INT, RealBirthday DATE
 );
 
 -- oper 1: enrolment, oper 2: discharge
@@ -69,45 +81,27 @@ CREATE TABLE IF NOT EXISTS medications (
   name VARCHAR(100), dose VARCHAR(60), route VARCHAR(100), comment VARCHAR(200)
 );
 
--- columns added to the tables above after they were first made
-ALTER TABLE clients ADD COLUMN IF NOT EXISTS CaseManager INT UNSIGNED, ADD COLUMN IF NOT EXISTS Pharmacy INT UNSIGNED;
-
--- the billing database: eligibility, claims and the web robot's tasks
-CREATE DATABASE IF NOT EXISTS billing CHARACTER SET utf8mb4;
-USE billing;
-
--- Documents of one client: information sheets, care plan, CCNF and MIF letters
-USE enterprise;
-ALTER TABLE clients ADD COLUMN IF NOT EXISTS DReferral DATE, ADD COLUMN IF NOT EXISTS DContact DATE,
-  ADD COLUMN IF NOT EXISTS SSN VARCHAR(11), ADD COLUMN IF NOT EXISTS Sex INT UNSIGNED,
-  ADD COLUMN IF NOT EXISTS Marital INT UNSIGNED, ADD COLUMN IF NOT EXISTS Race INT UNSIGNED,
-  ADD COLUMN IF NOT EXISTS County INT UNSIGNED, ADD COLUMN IF NOT EXISTS r_county INT UNSIGNED,
-  ADD COLUMN IF NOT EXISTS weight VARCHAR(20), ADD COLUMN IF NOT EXISTS height VARCHAR(20),
-  ADD COLUMN IF NOT EXISTS Medicare VARCHAR(30), ADD COLUMN IF NOT EXISTS MedicaidA TINYINT UNSIGNED,
-  ADD COLUMN IF NOT EXISTS MedicaidB TINYINT UNSIGNED, ADD COLUMN IF NOT EXISTS MedicaidC TINYINT UNSIGNED,
-  ADD COLUMN IF NOT EXISTS MedicaidD TINYINT UNSIGNED, ADD COLUMN IF NOT EXISTS PrivatePay TINYINT UNSIGNED,
-  ADD COLUMN IF NOT EXISTS Indigent TINYINT UNSIGNED, ADD COLUMN IF NOT EXISTS PrivateInsurance VARCHAR(100),
-  ADD COLUMN IF NOT EXISTS Hospital1 INT UNSIGNED, ADD COLUMN IF NOT EXISTS Hospital2 INT UNSIGNED,
-  ADD COLUMN IF NOT EXISTS AdvanceDirectives INT UNSIGNED, ADD COLUMN IF NOT EXISTS LivingWill INT UNSIGNED,
-  ADD COLUMN IF NOT EXISTS EmName1 VARCHAR(100), ADD COLUMN IF NOT EXISTS EmRel1 VARCHAR(60),
-  ADD COLUMN IF NOT EXISTS EmPhone1H VARCHAR(30), ADD COLUMN IF NOT EXISTS EmPhone1W VARCHAR(30),
-  ADD COLUMN IF NOT EXISTS EmName2 VARCHAR(100), ADD COLUMN IF NOT EXISTS EmRel2 VARCHAR(60),
-  ADD COLUMN IF NOT EXISTS EmPhone2H VARCHAR(30), ADD COLUMN IF NOT EXISTS EmPhone2W VARCHAR(30),
-  ADD COLUMN IF NOT EXISTS Info TEXT;
 CREATE TABLE IF NOT EXISTS county (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
 CREATE TABLE IF NOT EXISTS marital (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
 CREATE TABLE IF NOT EXISTS race (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
-CREATE TABLE IF NOT EXISTS hospitals (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
--- programs and a client's program from a date on
-CREATE TABLE IF NOT EXISTS programs (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+CREATE TABLE IF NOT EXISTS hospitals (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100), address VARCHAR(200), phone VARCHAR(30)
+);
+
+-- programs (their Medicaid provider type) and a client's program from a date on
+CREATE TABLE IF NOT EXISTS programs (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100), providertype INT UNSIGNED
+);
 CREATE TABLE IF NOT EXISTS clientprograms (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE NOT NULL, program INT UNSIGNED NOT NULL
 );
+
 -- a client's care plan from a date on, and its values (DataRecord rows: owner = ccp.id)
 CREATE TABLE IF NOT EXISTS ccp (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE NOT NULL);
 CREATE TABLE IF NOT EXISTS ccprecords (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, owner INT UNSIGNED NOT NULL, code VARCHAR(30), text TEXT, sort INT UNSIGNED
 );
+
 -- a client's letters: kind 'CCNF' (form in ccnf) or 'MIF' (form in mif), doc = the form's id
 CREATE TABLE IF NOT EXISTS letters (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE, kind VARCHAR(10), doc INT UNSIGNED
@@ -129,12 +123,6 @@ CREATE TABLE IF NOT EXISTS mif (
   comment VARCHAR(500), date DATE, cmname VARCHAR(100)
 );
 
--- issue 3: client lists and exports
-USE enterprise;
-ALTER TABLE clients ADD COLUMN IF NOT EXISTS remoteId INT, ADD COLUMN IF NOT EXISTS RealBirthday DATE,
-  ADD COLUMN IF NOT EXISTS EmName1 VARCHAR(100), ADD COLUMN IF NOT EXISTS EmPhone1H VARCHAR(30), ADD COLUMN IF NOT EXISTS EmPhone1W VARCHAR(30),
-  ADD COLUMN IF NOT EXISTS EmName2 VARCHAR(100), ADD COLUMN IF NOT EXISTS EmPhone2H VARCHAR(30), ADD COLUMN IF NOT EXISTS EmPhone2W VARCHAR(30);
-ALTER TABLE company ADD COLUMN IF NOT EXISTS facility INT;
 -- a client's visits to an emergency room
 CREATE TABLE IF NOT EXISTS emergencyroom (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, client INT UNSIGNED NOT NULL, date DATE NOT NULL,
@@ -146,36 +134,46 @@ CREATE TABLE IF NOT EXISTS clientemergencyroom (
   hospital VARCHAR(100), note VARCHAR(500)
 );
 
--- issue 3: eligibility answers of the web robot (CALSAVIA.Eligibility), one per member
+-- a client's week schedule set by an operation
+CREATE TABLE IF NOT EXISTS schedule_daycare_week (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, operation INT UNSIGNED NOT NULL, units INT UNSIGNED, weekplan VARCHAR(7)
+);
+
+-- special marks, and the local copy of TELBELIA's
+CREATE TABLE IF NOT EXISTS specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+CREATE TABLE IF NOT EXISTS telbelia__specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+-- member versions: one row per client, year and code (F5588, MV, ...); no id: MemberVersion.Load makes the CP entry
+-- of id-less rows
+CREATE TABLE IF NOT EXISTS member_versions (
+  client INT UNSIGNED NOT NULL, year INT UNSIGNED NOT NULL, code VARCHAR(10) NOT NULL, date DATE, text VARCHAR(500),
+  PRIMARY KEY (client, year, code)
+);
+-- referral sources
+CREATE TABLE IF NOT EXISTS billing__refferals (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
+
+-- password: SHA-256 hash in Base64
+CREATE TABLE IF NOT EXISTS users (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(60) NOT NULL, password VARCHAR(100)
+);
+-- the history of the users' changes; type 1: users; text: "column<=>value<;>..." of the changed row, NULL when it
+-- was deleted
+CREATE TABLE IF NOT EXISTS history (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, object INT UNSIGNED NOT NULL, type INT UNSIGNED NOT NULL,
+  text VARCHAR(250), user INT UNSIGNED, flags INT, date DATETIME
+);
+
+-- the billing database: eligibility, claims and the web robot's tasks
+CREATE DATABASE IF NOT EXISTS billing CHARACTER SET utf8mb4;
 USE billing;
+
+-- eligibility answers of the web robot (CALSAVIA.Eligibility), one per member
 CREATE TABLE IF NOT EXISTS eligibility (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, member VARCHAR(30) NOT NULL, dob DATE,
   lastname VARCHAR(60), firstname VARCHAR(60), middle VARCHAR(60), address1 VARCHAR(200), address2 VARCHAR(200),
   city VARCHAR(60), state VARCHAR(20), zip VARCHAR(20), eligible INT UNSIGNED, provider_name VARCHAR(200),
   date DATETIME DEFAULT CURRENT_TIMESTAMP, KEY (member)
 );
-
--- forms for the selected clients: the programs (their Medicaid provider type) and a client's program from a date on;
--- a client's week schedule set by an operation
-USE enterprise;
-ALTER TABLE programs ADD COLUMN IF NOT EXISTS providertype INT UNSIGNED;
-CREATE TABLE IF NOT EXISTS schedule_daycare_week (
-  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, operation INT UNSIGNED NOT NULL, units INT UNSIGNED, weekplan VARCHAR(7)
-);
-
--- lookups: special marks (here, the local copy of TELBELIA's and the PCS database's), member versions, referral sources
-USE enterprise;
-CREATE TABLE IF NOT EXISTS specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
-CREATE TABLE IF NOT EXISTS telbelia__specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
--- one row per client, year and code (F5588, MV, ...); no id: MemberVersion.Load makes the CP entry of id-less rows
-CREATE TABLE IF NOT EXISTS member_versions (
-  client INT UNSIGNED NOT NULL, year INT UNSIGNED NOT NULL, code VARCHAR(10) NOT NULL, date DATE, text VARCHAR(500),
-  PRIMARY KEY (client, year, code)
-);
-CREATE TABLE IF NOT EXISTS billing__refferals (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
-
 -- the web robot's queue and distances, and the claims it reads off the payer's site
-USE billing;
 CREATE TABLE IF NOT EXISTS tasks (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, provider VARCHAR(30), task TEXT, sort INT, status INT UNSIGNED
 );
@@ -193,19 +191,3 @@ CREATE VIEW IF NOT EXISTS vicnclaims AS SELECT * FROM icnclaims;
 CREATE DATABASE IF NOT EXISTS pss CHARACTER SET utf8mb4;
 USE pss;
 CREATE TABLE IF NOT EXISTS specialmarks (id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100));
-
--- dictionary and comment editors: the lookup tables they edit, and the history of the users' changes
-USE enterprise;
-CREATE TABLE IF NOT EXISTS hospitals (
-  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100), address VARCHAR(200), phone VARCHAR(30)
-);
--- password: SHA-256 hash in Base64
-CREATE TABLE IF NOT EXISTS users (
-  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, name VARCHAR(60) NOT NULL, password VARCHAR(100)
-);
--- type 1: users; text: "column<=>value<;>..." of the changed row, NULL when it was deleted
-CREATE TABLE IF NOT EXISTS history (
-  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY, object INT UNSIGNED NOT NULL, type INT UNSIGNED NOT NULL,
-  text VARCHAR(250), user INT UNSIGNED, flags INT, date DATETIME
-);
-ALTER TABLE hospitals ADD COLUMN IF NOT EXISTS address VARCHAR(200), ADD COLUMN IF NOT EXISTS phone VARCHAR(30);

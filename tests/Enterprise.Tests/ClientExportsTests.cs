@@ -274,7 +274,7 @@ public class ClientExportsTests
     {
         TestKit.AddClient("Alpha", "Ann", new DateTime(2026, 1, 5), "Medicaid,Phone1,Phone2,r_address,r_city,r_state,r_zip",
             "'M1','555-0101','555-0102','1 Elm St','Ogdenville','IL','62702'");
-        string path = Path.Combine(Path.GetTempPath(), "i3-clients-" + Guid.NewGuid() + ".csv");
+        string path = Path.Combine(Path.GetTempPath(), "clients-" + Guid.NewGuid() + ".csv");
         var report = new Reports.ClientsCSV();
         Assert.True(report.PreloadData());
         SaveAs(path);
@@ -292,7 +292,7 @@ public class ClientExportsTests
         TestKit.Exec("insert into operations(client,oper,date) values(" + id + ",2,'2026-02-10')");
         foreach (bool enrolled in new[] { true, false })
         {
-            string path = Path.Combine(Path.GetTempPath(), "i3-enroll-" + Guid.NewGuid() + ".csv");
+            string path = Path.Combine(Path.GetTempPath(), "enroll-" + Guid.NewGuid() + ".csv");
             var report = new Reports.ClientEnrollCSV(enrolled);
             report.Filter.DateFrom = new DTime(new DateTime(2026, 2, 1));
             report.Filter.DateTo = new DTime(new DateTime(2026, 2, 28));
