@@ -41,7 +41,7 @@ namespace Reports
             dt_ = Filter.Day.Date;
             doctor_ = Filter.Doctor;
             doctorText = Filter.DoctorText;
-            Client.List_t clients = Client.ActiveClients();
+            Client.List_t clients = Client.ActiveClients(dt_);
             foreach(var c in clients) 
             {
                 if (c.getUInt("Doctor") == doctor_)

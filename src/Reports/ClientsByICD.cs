@@ -58,6 +58,7 @@ namespace Reports
                     texts_.Add(value);
                 }
             }
+            else return false;
 
             // get data
             Sql.BaseObject<Client>.List_t all = new Sql.BaseObject<Client>.List_t();

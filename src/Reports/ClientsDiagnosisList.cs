@@ -16,7 +16,7 @@ namespace Reports
         public ClientsDiagnosisList(Client.List_t clients, DateTime day) : this() 
         {
             dt_ = day;
-            clients_ = Client.ActiveClients(dt_);
+            clients_.AddRange(clients);
         }
         Client.List_t clients_ = new Client.List_t();
 

@@ -16,7 +16,7 @@ namespace Reports
         public ClientsPhoneList(Client.List_t clients, DateTime day) : this() 
         {
             dt_ = day;
-            clients_ = Client.ActiveClients(dt_);
+            clients_.AddRange(clients);
         }
         Client.List_t clients_ = new Client.List_t();
         bool displayenroll = false;
@@ -121,7 +121,7 @@ namespace Reports
                 em = em.Trim(new char[] { ' ', ',', '\n', ':' });
 
                 string name = client.FullName;
-                if (displayenroll) name += "\nEnrolled: " + DTime.ToMMddyyyy(client.EnrollDate(DateTime.Now.Date, true), "/");
+                if (displayenroll) name += "\nEnrolled: " + DTime.ToMMddyyyy(client.EnrollDate(dt_, true), "/");
                 Table tcontent = t.AddObjectRow(0, t.Rows.Count, new object[] { name, style,
                     (phone1 + ", " + phone2).Trim(new char[]{' ', ','}), style, em, style, address, style }, e.Graphics);
                 tcontent.Rows[0].Height = rowHeight;

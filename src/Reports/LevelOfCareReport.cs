@@ -52,6 +52,9 @@ namespace Reports
             {
                 DTime lastupdate = null;
                 bool found=false;
+                MemberVersion.List_t versions = new MemberVersion.List_t();
+                MemberVersion.LoadList(SqlMacros.QueryCommand("select * from member_versions where code = 'MV' and client = " + client.Id + " and date <= " + SqlMacros.SqlValue(dt_) + " order by date desc", conn, null), versions);
+                if (versions.Count > 0) { lastupdate = versions[0].Date; found = true; }
                 if (lastupdate == null || lastupdate.Date.AddMonths(11) < dt_)
                 {
                     if (found)

@@ -88,6 +88,28 @@ public class ClientExportsTests
     }
 
     [Fact]
+    public void DiagnosisListOfGivenClientsShowsOnlyThem()
+    {
+        var alpha = TestKit.AddClient("Alpha", "Ann", Day.AddDays(-10));
+        AddICD(TestKit.AddClient("Beta", "Ben", Day.AddDays(-10)), "E11");
+        AddICD(alpha, "I10");
+        var report = new Reports.ClientsDiagnosisList(new Client.List_t { Client.Get(alpha, false) }, Day);
+        string text = TestKit.PrintedText(report);
+        Assert.Contains("Alpha, Ann", text);
+        Assert.DoesNotContain("Beta", text);
+    }
+
+    [Fact]
+    public void ClientsByICDStopsOnCancel()
+    {
+        AddICD(TestKit.AddClient("Alpha", "Ann", Day.AddDays(-10)), "I10");
+        var report = new Reports.ClientsByICD();
+        report.Filter.Day = new DTime(Day);
+        Answer<Utils.Dialog.AskItemList>(f => ((Button)f.CancelButton).PerformClick());
+        Assert.False(report.PreloadData());
+    }
+
+    [Fact]
     public void ClientsByMedicationStopsOnCancelAndListsTheChosenMedication()
     {
         foreach (var c in new[] { "Alpha:Aspirin", "Beta:Insulin" })
@@ -252,6 +274,20 @@ public class ClientExportsTests
         report.Filter.Day = new DTime(Day);
         Assert.True(report.PreloadData());
         Assert.Contains("Level Updated", TestKit.PrintedText(report));
+    }
+
+    [Fact]
+    public void LevelOfCareReportListsTheClientsWithAnOldMemberVersion()
+    {
+        uint alpha = TestKit.AddClient("Alpha", "Ann", Day.AddDays(-900));
+        uint beta = TestKit.AddClient("Beta", "Ben", Day.AddDays(-900));
+        TestKit.Exec("insert into member_versions(client,year,code,date) values(" + alpha + ",2025,'MV','2025-01-10'),(" + beta + ",2025,'MV','2025-01-10'),(" + beta + ",2026,'MV','2026-01-10')");
+        var report = new Reports.LevelOfCareReport();
+        report.Filter.Day = new DTime(Day);
+        Assert.True(report.PreloadData());
+        string text = TestKit.PrintedText(report);
+        Assert.Matches(@"Alpha, Ann\s+01/10/2025", text);
+        Assert.DoesNotContain("Beta", text);
     }
 
     [Fact]

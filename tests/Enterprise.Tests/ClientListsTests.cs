@@ -53,6 +53,22 @@ public class ClientListsTests
     }
 
     [Fact]
+    public void ClientsByDoctorTakesTheClientsActiveOnTheDay()
+    {
+        TestKit.Exec("insert into doctors(id,name) values(7,'Dr. Grey')");
+        uint gone = TestKit.AddClient("Gone", "Gary", DateTime.Today.AddDays(-30), "Doctor", "7");
+        TestKit.Exec("insert into operations(client,oper,date) values(" + gone + ",2,'" + DateTime.Today.AddDays(-5).ToString("yyyy-MM-dd") + "')");
+        TestKit.AddClient("Later", "Lou", DateTime.Today.AddDays(-3), "Doctor", "7");
+        var report = new Reports.ClientsByDoctor();
+        report.Filter.Day = new CMN.DTime(DateTime.Today.AddDays(-10));
+        report.Filter.Doctor = 7;
+        Assert.True(report.PreloadData());
+        string text = TestKit.PrintedText(report);
+        Assert.Contains("Gone", text);
+        Assert.DoesNotContain("Later", text);
+    }
+
+    [Fact]
     public void FullClientListShowsTheClientsActiveOnTheDay()
     {
         DateTime day = new DateTime(2026, 3, 2);
