@@ -258,6 +258,7 @@ namespace Reports
     public override void PrintPage(PrintPageEventArgs e)
     {
       if (currentPage_ == 1) current = 0;
+      while (current < ccnfList_.Count && CurrentCCNF == null) current++;
       
       if (current < ccnfList_.Count)
       {
@@ -502,6 +503,7 @@ namespace Reports
           style10Bold, Rec(x, delta * 15 - x), out size);
 
         current++;
+        while (current < ccnfList_.Count && CurrentCCNF == null) current++;
 
         if (current < ccnfList_.Count)
         {

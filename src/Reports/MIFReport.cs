@@ -285,6 +285,7 @@ namespace Reports
 			{
 				current = 0;
 			}
+			while (current < mifList_.Count && CurrentMIF.MIF == null) current++;
 			
 			if (current < mifList_.Count)
 			{	
@@ -492,6 +493,7 @@ namespace Reports
 				t.Print(e.Graphics);
 
 				current++;
+				while (current < mifList_.Count && CurrentMIF.MIF == null) current++;
 				if (current < mifList_.Count)
 				{
 					e.HasMorePages = true;

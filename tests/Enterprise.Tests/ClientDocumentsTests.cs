@@ -108,6 +108,20 @@ public class ClientDocumentsTests
     }
 
     [Fact]
+    public void LettersWhoseFormIsGoneAreSkipped()
+    {
+        uint c = TestKit.AddClient("Ives", "Ida", new DateTime(2026, 1, 5));
+        uint mif = Id("insert into mif(direction,type,resp,provider,member,medicaid,date) values(1,2,1,'Sunrise','Ives, Ida','MD-42','2026-02-04')");
+        var ccnf = new CCNF(Client.Get(c, false), new DateTime(2026, 2, 3), CCNF.Types.Change);
+        string err = "";
+        Assert.True(ccnf.Create(DBUtils.OpenConnection, null, ref err), err);
+        TestKit.Exec("insert into letters(client,date,kind,doc) values(" + c + ",'2026-02-01','MIF'," + (mif + 1) + "),(" + c + ",'2026-02-04','MIF'," + mif + "),(" +
+            c + ",'2026-02-01','CCNF'," + (ccnf.Id + 1) + "),(" + c + ",'2026-02-03','CCNF'," + ccnf.Id + ")");
+        Assert.Contains("MD-42", TestKit.PrintedText(new Reports.MIFReport(Letter.ClientLetters(Client.Get(c, false), "MIF"))));
+        Assert.Contains("Ives, Ida", TestKit.PrintedText(new Reports.CCNFReport(Letter.ClientLetters(Client.Get(c, false), "CCNF"))));
+    }
+
+    [Fact]
     public void MedProfileReportListsTheMedicationsOfTheProfileOnTheDay()
     {
         uint doctor = Id("insert into doctors(name,phone) values('Dr. Ivy','555-0600')");
