@@ -34,6 +34,7 @@ namespace Reports
         public override bool PreloadData(System.Data.IDbConnection conn)
         {
             clients_ = Client.ActiveClients();
+            clients_.RemoveAll(c => c.getString("allergies").Trim().Length == 0);
             return true;
         }
 

@@ -100,7 +100,7 @@ namespace Reports
                 if (name.Length > 26) name = name.Replace(", ", "\n");
                 tab.Add(1, i + 1, name, styleTitle + ";align:center");
                 tab.Add(2, i + 1, c.City, styleTitle + ";align:center");
-                string phone = (c.getString("Phone1") + ", " + c.getString("Phone2")).Trim(new char[] { ',', ' ', '-', '(', ')' });
+                string phone = (c.getString("Phone1") + ", " + c.getString("Phone2")).TrimEnd(new char[] { ',', ' ', '-', '(', ')' }).TrimStart(new char[] { ',', ' ' });
                 tab.Add(3, i + 1, phone, styleTitle + ";align:center");
 				tab.Rows[i + 1].Height = HeadHeight * 2;
 				for(int ci = 0; ci < tab.Columns.Count; ci++)
