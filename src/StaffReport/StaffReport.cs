@@ -129,10 +129,7 @@ namespace StaffReport
                 foreach (string s in pStyle)
                 {
                     string[] vals = s.Split(new char[] { ':' });
-                    if (!values_.ContainsKey(vals[0]))
-                    {
-                        values_[vals[0]] = vals[1];
-                    }
+                    values_[vals[0]] = vals[1];
                 }
             }
         }
@@ -189,7 +186,7 @@ namespace StaffReport
 				float fontSize = 10;
 				if ( values_.ContainsKey("fontSize") )
 				{
-					fontSize = Convert.ToSingle(values_["fontSize"]);
+					fontSize = Convert.ToSingle(values_["fontSize"], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				return fontSize;
 			}
@@ -328,7 +325,7 @@ namespace StaffReport
 
             RectangleF rect = new RectangleF(cLeft, cTop, cellWidth, cellHeight);
 
-            g.DrawRectangle(new Pen(Brushes.Black, 0.01f), cLeft, cTop, cellWidth, cellHeight);
+            using (Pen pen = new Pen(Brushes.Black, 0.01f)) g.DrawRectangle(pen, cLeft, cTop, cellWidth, cellHeight);
 
             if (val_)
             {
@@ -377,9 +374,10 @@ namespace StaffReport
 
                 if (parent_ != null)
                 {
-                    style.ApplyStyle(parent_.DefaultColumnStyle);
                     style.ApplyStyle(parent_.RowStyle(row_));
                     style.ApplyStyle(parent_.ColumnStyle(col_));
+                    style.ApplyStyle(parent_.DefaultColumnStyle);
+                    style.ApplyStyle(parent_.DefaultCellStyle);
                     style.ApplyStyle(parent_.RealStyle);
                 }
 
@@ -607,6 +605,7 @@ namespace StaffReport
             float leftW = w;
             float autoNo = 0;
 
+            columnsWidth_.Clear();
             for (int i = 0; i < ColumnCount; i++)
             {
                 Style style = ColumnStyle(i);
@@ -660,7 +659,7 @@ namespace StaffReport
 
                 if (autoWidthColumns > 0 && autoWidthOfColumns < minWidth && minWidth > 0)
                 {
-                    float ReduceSize = autoWidthOfColumns - minWidth;
+                    float ReduceSize = minWidth - autoWidthOfColumns;
 
                     for (int i = 0; i < ColumnCount; i++)
                     {
@@ -693,6 +692,7 @@ namespace StaffReport
                 float cellheight = 0;
                 float w = 0;
                 for (int i = cell.Column; i < cell.Column + cell.ColumnSpan; i++) w += columnsWidth_[i];
+                if (cell is Table) ((Table)cell).CalculateWidth(g, cell.Style.WidthPolicy == Style.SizePolicy.Fixed ? cell.Style.Size.Width : w);
 
                 cellheight = cell.RealHeight(g, w) / cell.RowSpan;
                 for (int i = cell.Row; i < cell.Row + cell.RowSpan; i++)
@@ -715,7 +715,7 @@ namespace StaffReport
             float cLeft = RealLeft(g);
             float cTop = RealTop(g);
 
-            g.DrawRectangle(new Pen(Brushes.Black, 0.01f), cLeft, cTop, w, h);
+            using (Pen pen = new Pen(Brushes.Black, 0.01f)) g.DrawRectangle(pen, cLeft, cTop, w, h);
 
             foreach (Cell cell in cells_.Values)
             {
