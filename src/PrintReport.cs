@@ -129,6 +129,7 @@ public class PrintReport
                             transaction.Rollback();
                             MessageBox.Show(ErrorText);
                         }
+                        transaction.Dispose();
                     }
                 }
             }
@@ -178,6 +179,7 @@ public class PrintReport
             subGraph.Clear(Color.White);
             PrintPage(e, subGraph);
             subGraph.Save();
+            subGraph.Dispose();
 
             pageImages_.Add(pageImage);
         }
@@ -210,6 +212,7 @@ public class PrintReport
                 subGraph.PageUnit = GraphicsUnit.Inch;
                 subGraph.Clear(Color.White);
                 PrintPage(e, subGraph);
+                subGraph.Dispose();
 
                 images_.Add(pageImage);
             }
@@ -227,6 +230,8 @@ public class PrintReport
             RectangleF rect1 = new RectangleF(0, 0, pageImage.Width, pageImage.Height);
             e.Graphics.DrawImage(pageImage, rect); // libgdiplus shrinks a pixel source rectangle on a printer page
             e.Graphics.Flush();
+            subGraph.Dispose();
+            pageImage.Dispose();
         }
         else
         {
