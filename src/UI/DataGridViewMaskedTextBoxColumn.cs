@@ -38,7 +38,7 @@ namespace UI
          set
          {
             if (value != null &&
-               !value.GetType().IsAssignableFrom(typeof(DataGridViewMaskedTextBoxCell)))
+               !typeof(DataGridViewMaskedTextBoxCell).IsAssignableFrom(value.GetType()))
             {
                throw new InvalidCastException("Must be a DataGridViewMaskedTextBoxCell");
             }

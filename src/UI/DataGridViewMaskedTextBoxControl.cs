@@ -247,7 +247,7 @@ namespace UI
       }
 
       /// <summary>
-      /// Override the ontextchanged function to pass the edited text to the current cell.
+      /// Override the ontextchanged function to mark the current cell as edited.
       /// </summary>
       /// <remarks>
       /// Notify the DATAGRIDVIEW that the contents of the cell have changed.
@@ -263,7 +263,7 @@ namespace UI
          EditingControlValueChanged = true;
          if (EditingControlDataGridView != null)
          {
-            EditingControlDataGridView.CurrentCell.Value = this.Text;
+            EditingControlDataGridView.NotifyCurrentCellDirty(true);
          }
       }
    }

@@ -283,7 +283,10 @@ namespace UI
             }
            }
          }
-         return str.Split(null, 1 + str.Length / 250);
+         var parts = new String[Math.Max(1, (str.Length + 249) / 250)];
+         for (int i = 0; i < parts.Length; i++)
+            parts[i] = str.Substring(i * 250, Math.Min(250, str.Length - i * 250));
+         return parts;
       }
 
       private String HistoryQuery(int row, UInt32 id, Object val, String name)

@@ -75,6 +75,13 @@ public class DictionaryEditorTests
         Assert.IsType<UI.DataGridViewMaskedTextBoxControl>(grid.EditingControl);
         grid.EndEdit();
         Assert.Equal("3|Dr. Green|217-555-0199", Rows("select id,name,phone from doctors"));
+        Assert.True(grid.BeginEdit(true));   // typing, then cancelling, keeps the old value
+        grid.EditingControl.Text = "3125550100";
+        grid.CancelEdit();
+        grid.EndEdit();
+        Application.DoEvents();
+        Assert.Equal("217-555-0199", grid.Rows[0].Cells["phone"].Value);
+        Assert.Equal("3|Dr. Green|217-555-0199", Rows("select id,name,phone from doctors"));
 
         int row = grid.NewRowIndex;
         Type(grid, row, "phone", "3125550100");
