@@ -9,6 +9,7 @@ public class DataRecord : Sql.IdObject<DataRecord>
     public DataRecord Copy()
     {
         DataRecord ret = new DataRecord();
+        ret.manager = manager;
 
         Sql.copy(DbValues, ret.DbValues);
 
@@ -165,7 +166,7 @@ public class DataRecord : Sql.IdObject<DataRecord>
         set
         {
             if (Code.StartsWith("s")) Value = value as string;
-            if (Code.StartsWith("b")) Value = ((uint)value == 1) ? "1" : "0";
+            if (Code.StartsWith("b")) Value = (Convert.ToUInt32(value) == 1) ? "1" : "0";
             if (Code.StartsWith("c")) Value = value.ToString();
             if (Code.StartsWith("fb")) Value = value.ToString();
         }
@@ -195,16 +196,16 @@ public class DataRecord : Sql.IdObject<DataRecord>
 
         public string LoadQuery()
         {
-            string q = "select * from {0} order by owner, sort";
-            q = String.Format(q, table_);
+            string q = "select * from {0} order by {1}, {2}";
+            q = String.Format(q, table_, owner_, sort_);
 
             return q;
         }
 
         public string LoadQuery(uint owner)
         {
-            string q = "select * from {0} where {1}={2} order by sort";
-            q = String.Format(q, table_, owner_, owner);
+            string q = "select * from {0} where {1}={2} order by {3}";
+            q = String.Format(q, table_, owner_, owner, sort_);
 
             return q;
         }
@@ -237,7 +238,12 @@ public class DataRecord : Sql.IdObject<DataRecord>
         {
             records.Clear();
 
-            return DataRecord.LoadList(SqlMacros.QueryCommand(LoadQuery(owner), conn, null), records);
+            bool res = DataRecord.LoadList(SqlMacros.QueryCommand(LoadQuery(owner), conn, null), records);
+
+            foreach (DataRecord item in records)
+                item.manager = this;
+
+            return res;
         }
 
         public bool Load(uint owner, IDbConnection conn, CodeDict_t records)
@@ -250,6 +256,7 @@ public class DataRecord : Sql.IdObject<DataRecord>
 
             foreach (DataRecord item in list)
             {
+                item.manager = this;
                 records[item.Code] = item;
             }
 

@@ -35,6 +35,26 @@ public class DataRecordTests
     }
 
     [Fact]
+    public void AManagerWithItsOwnColumnsLoadsAndCopiesItsRecords()
+    {
+        TestKit.Exec("insert into medications(profile,name,dose) values(7,'b1','1'),(7,'s2','two')");
+        var manager = new DataRecord.Manager("medications") { owner_ = "profile", code_ = "name", value_ = "dose", sort_ = "id" };
+        var conn = DBUtils.OpenConnection;
+        Assert.True(manager.Load(conn, new Dictionary<uint, DataRecord.List_t>()));
+        var list = new DataRecord.List_t();
+        Assert.True(manager.Load(7, conn, list));
+        Assert.Equal(new[] { "b1", "s2" }, list.Select(r => r.Code).ToArray());
+
+        var byCode = new DataRecord.CodeDict_t();
+        Assert.True(manager.Load(7, conn, byCode));
+        Assert.Equal("two", byCode["s2"].Value);
+        var copy = byCode["b1"].Copy();
+        Assert.Equal(true, copy.AsObject);
+        copy.AsObject = false;
+        Assert.Equal("0", copy.Value);
+    }
+
+    [Fact]
     public void RowFormatLaysOutTheCellsOfAFieldTemplate()
     {
         var cells = new DataRecord.Field("Hearing: | [s18_1] | [smnote] | [b20_bp] | [lst3] | [fb19_1] | [x]").RowFormat.Cells;
