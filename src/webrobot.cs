@@ -109,7 +109,7 @@ public class DistanceRequest
 
 	public void Save()
 	{
-		request_.RequestXml = string.Format(@"<?xml version=""1.0""?><TODO type='distance' uid='{0}' source='{1}' dest='{2}' ></TODO>", request_.UID, source_, dest_);
+		request_.RequestXml = string.Format(@"<?xml version=""1.0""?><TODO type='distance' uid='{0}' source='{1}' dest='{2}' ></TODO>", request_.UID, System.Security.SecurityElement.Escape(source_), System.Security.SecurityElement.Escape(dest_));
 	}
 
 	public WebRobotRequest Request { get { return request_; } }
@@ -252,6 +252,7 @@ public class ViewClaimsRequest
 						proccode_ = r.GetAttribute("proccode");
 						mod1_ = r.GetAttribute("mod1");
 						amount_ = r.GetAttribute("amount");
+						units_ = Convert.ToUInt32(r.GetAttribute("units"));
 						if (request_.Type == "create_claim") { bResult = true; }
 						break;
 					}
@@ -300,7 +301,7 @@ public class ViewClaimsRequest
 			}
 
 			request_.RequestXml = string.Format(@"<?xml version=""1.0""?><TODO type='create_claim' uid='{0}' memberID='{1}' account='{2}' fromDate='{3}' throughDate='{4}' providerID='{5}' refProviderID='{6}' refNumber='{7}' renProviderID='{8}' birth='{9}' lastname='{10}' firstname='{11}' amount='{12}' proccode='{13}' mod1='{14}' sex='{15}' {16} leveltext='{17}' units='{18}'></TODO>"
-			, request_.UID, memberID_, account_, DTime.ToMMddyyyy(dFrom_, "/"), DTime.ToMMddyyyy(dTo_, "/"), providerId_, refProviderId_, refNumber_, renProviderId_, DTime.ToMMddyyyy(dBirth_, "/"), lastName_, firstName_, amount_, proccode_, mod1_, sex_, string.Join(" ", list.ToArray()), leveltext_, units_
+			, request_.UID, memberID_, account_, DTime.ToMMddyyyy(dFrom_, "/"), DTime.ToMMddyyyy(dTo_, "/"), providerId_, refProviderId_, refNumber_, renProviderId_, DTime.ToMMddyyyy(dBirth_, "/"), System.Security.SecurityElement.Escape(lastName_), System.Security.SecurityElement.Escape(firstName_), amount_, proccode_, mod1_, sex_, string.Join(" ", list.ToArray()), leveltext_, units_
 			);
 		}
 

@@ -328,7 +328,6 @@ namespace EDI
                     receiver_,
                     CCYYMMDD,
                     HHMM,
-                    sender_,
                     ControlNumber.ToString(),
                     gs07_,
                     gs08_
@@ -386,7 +385,7 @@ namespace EDI
                 {
                     rc += se.ToText();
                 }
-                rc += "SE" + scheme.ElementSeparator + Segments.Count.ToString() + scheme.ElementSeparator + ControlNumber.ToString() + scheme.SegmentTerminator + "\r\n";
+                rc += "SE" + scheme.ElementSeparator + (Segments.Count + 2).ToString() + scheme.ElementSeparator + ControlNumber.ToString() + scheme.SegmentTerminator + "\r\n";
                 return rc;
             }
         }
@@ -464,6 +463,9 @@ namespace EDI
             se = new Segment("NM1");
             //													last				first	  id		 code Medicaid
             se.Values = new List<string>(new string[] { "", "", c.LastName, c.FirstName, "", "", "", "MI", c.Medicaid });
+            st.Segments.Add(se);
+            se = new Segment("DTP");
+            se.Values = new List<string>(new string[] { "307", "D8", date.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) });
             st.Segments.Add(se);
 			se = new Segment("EQ");
 			se.Values = new List<string>(new string[] { "30" });

@@ -104,6 +104,38 @@ public class BillingTests
     }
 
     [Fact]
+    public void Form270CountsItsSegmentsAndAsksForTheDate()
+    {
+        uint id = TestKit.AddClient("Abbott", "Alice", DateTime.Today, "Medicaid", "'91234567A'");
+        string[] lines = new EDI.Form270(Client.Get(id, false), new DateTime(2024, 3, 5)).ToText().Split(new[] { "\r\n" }, StringSplitOptions.None);
+        Assert.Equal(9, lines[1].Split('*').Length);
+        Assert.EndsWith("*1*X*004010X092A1~", lines[1]);
+        Assert.Contains("DTP*307*D8*20240305~", lines);
+        Assert.Contains("SE*7*1~", lines);
+    }
+
+    [Fact]
+    public void RequestsKeepNamesAndAddressesWithQuotesAndTheUnits()
+    {
+        var distance = new DistanceRequest("12 O'Neil St", "Springfield", "5 Oak & Elm", "Shelbyville");
+        distance.Save();
+        var d = new DistanceRequest(Parsed(distance.Request.RequestXml, "distance"));
+        Assert.True(d.ParseRequest());
+        Assert.Equal("12 O'Neil St, Springfield", d.Source);
+        Assert.Equal("5 Oak & Elm, Shelbyville", d.Dest);
+
+        var day = new DTime(new DateTime(2024, 1, 1));
+        var create = new CreateClaimsRequest("91234567A", "O'Brien", "Ann & Jo", 150f, "R1", "P77034", "P1", "P2",
+            day, day, day, "U1", "S5102", 2, new List<string> { "I10" }, "Level 1", 3);
+        create.Save();
+        var n = new CreateClaimsRequest(Parsed(create.Request.RequestXml, "create_claim"));
+        Assert.True(n.ParseRequest());
+        Assert.Equal("O'Brien Ann & Jo", n.LastName + " " + n.FirstName);
+        n.Save();
+        Assert.Equal(create.Request.RequestXml, n.Request.RequestXml);
+    }
+
+    [Fact]
     public void ClaimsOfTheRangeTakeTheStatusOfTheRobotsAnswer()
     {
         Billing("insert into icnclaims(icn,provider,tcn,member,startDate,throughDate,status,amount) values"
