@@ -53,7 +53,7 @@ public class Client : Sql.IdObject<Client>
     public DTime DischargeDate(DateTime onDate, bool last)
     {
         var ops = Before(onDate, EnrollSate.Discharged);
-        return ops.Count == 0 ? null : ops.Last().Date;
+        return ops.Count == 0 ? null : (last ? ops.Last() : ops.First()).Date;
     }
 
     /// <summary>Enrolled at some time between the two dates.</summary>

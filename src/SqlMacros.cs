@@ -26,9 +26,12 @@ public static class SqlMacros
     {
         if (v == null || v is DBNull) return "NULL";
         if (v is CMN.DTime) v = ((CMN.DTime)v).Date;
+        if (v is DateTimeOffset) v = ((DateTimeOffset)v).DateTime;
         if (v is DateTime) return "'" + ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
         if (v is bool) return (bool)v ? "1" : "0";
         if (v is string) return "'" + ((string)v).Replace("\\", "\\\\").Replace("'", "''") + "'";
+        if (v is Guid) return SqlValue(v.ToString());
+        if (v is TimeSpan) return "'" + ((TimeSpan)v < TimeSpan.Zero ? "-" : "") + ((TimeSpan)v).ToString(@"d\ hh\:mm\:ss\.fffffff", CultureInfo.InvariantCulture) + "'";
         if (v is Enum) return Convert.ToInt64(v).ToString(CultureInfo.InvariantCulture);
         if (v is IFormattable) return ((IFormattable)v).ToString(null, CultureInfo.InvariantCulture);
         return SqlValue(v.ToString());

@@ -60,6 +60,7 @@ namespace CALSAVIA
             }
             catch (Exception e)
             {
+                Console.Error.WriteLine(e.Message);
             }
             return false;
         }
@@ -85,9 +86,11 @@ namespace CALSAVIA
                 string lastError = "";
                 long id = 0;
                 bResult = Sql.InsertRow(cmd, ref id, ref lastError);
+                if (!bResult) Console.Error.WriteLine(lastError);
             }
             catch (Exception e)
             {
+                Console.Error.WriteLine(e.Message);
             }
             return bResult;
         }

@@ -87,7 +87,7 @@ namespace ICN.CALSAVIA
             startDate_ = DTime.fromMMddyyyy(s, "/");
             s = r.GetAttribute("throughDate");
             throughDate_ = DTime.fromMMddyyyy(s, "/");
-            status_ = r.GetAttribute("status");
+            status_ = r.GetAttribute("status") ?? "";
             s = r.GetAttribute("amount");
             if (s != null)
             {
@@ -126,6 +126,7 @@ namespace ICN.CALSAVIA
             }
             catch (Exception e)
             {
+                Console.Error.WriteLine(e.Message);
             }
             return false;
         }
