@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 using System.IO;
 
@@ -48,7 +49,8 @@ public class Element{
             string[] parts = style.Split(new char[]{';'}, StringSplitOptions.RemoveEmptyEntries);
             foreach(var part in parts){
                 string[] nv = part.Split(new char[] {':'});
-                values_[nv[0]] = nv[1];
+                if(nv.Length > 1)
+                    values_[nv[0].Trim()] = nv[1].Trim();
             }
         }
     }
@@ -56,9 +58,9 @@ public class Element{
     public bool LoadXML(string path, ReportData rep){
         if (File.Exists(path)){
             string text = File.ReadAllText(path);
-            var reader = new XmlTextReader(text, XmlNodeType.Element, null);
+            var reader = new XmlTextReader(new StringReader(text));
             bool result = false;
-            if(reader.Read()){
+            if(reader.MoveToContent() == XmlNodeType.Element){
                 result = ReadXML(reader, rep);
             }
             reader.Close();
@@ -80,8 +82,9 @@ public class Element{
             }
         }
 
+        bool empty = r.IsEmptyElement;
         ReadCustomXML(r);
-        if (r.NodeType == XmlNodeType.EndElement && r.Name == name_){
+        if (empty || r.NodeType == XmlNodeType.EndElement && r.Name == name_){
             return true;
         }
         while(r.Read()){
@@ -119,13 +122,13 @@ public class Element{
     public float getFloat(string name, float def){
         String str = values_.ContainsKey(name)?values_[name]:"";
         if(str.Length > 0){
-            return Convert.ToSingle(str);
+            return Convert.ToSingle(str, CultureInfo.InvariantCulture);
         }
         return def;
     }
 
     public void setFloat(string name, float v){
-        values_[name] = v.ToString();
+        values_[name] = v.ToString(CultureInfo.InvariantCulture);
     }
     public float Width {
         get{
@@ -223,7 +226,7 @@ public class Element{
         get {
             float val = 10;
             if(values_.ContainsKey("fontSize")){
-                val = Convert.ToSingle(values_["fontSize"]);
+                val = Convert.ToSingle(values_["fontSize"], CultureInfo.InvariantCulture);
             }else if(parent_ != null){
                 val = parent_.FontSize;
             }
