@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Rep
 {
@@ -85,9 +86,9 @@ namespace Rep
                 {
                     string[] kv = pair.Split(':');
 
-                    if (!values_.ContainsKey(kv[0]))
+                    if (kv.Length > 1)
                     {
-                        values_[kv[0]] = kv[1];
+                        values_[kv[0].Trim()] = kv[1].Trim();
                     }
                 }
             }
@@ -166,7 +167,7 @@ namespace Rep
 
                 if (values_.ContainsKey("fontSize"))
                 {
-                    result = Convert.ToSingle(values_["fontSize"]);
+                    result = Convert.ToSingle(values_["fontSize"], CultureInfo.InvariantCulture);
                 }
 
                 return result;
@@ -262,9 +263,9 @@ namespace Rep
 
                 if (parent_ != null)
                 {
-                    rs.ApplyStyle(parent_.DefaultColumnStyle);
                     rs.ApplyStyle(parent_.RowStyle(row_));
                     rs.ApplyStyle(parent_.ColumnStyle(col_));
+                    rs.ApplyStyle(parent_.DefaultColumnStyle);
                     rs.ApplyStyle(parent_.RealStyle);
                 }
 
@@ -378,7 +379,7 @@ namespace Rep
 
             RectangleF rect = new RectangleF(left, top, width, height);
 
-            g.DrawString(text_, Font, Brushes.Black, rect, this.Style.Format);
+            g.DrawString(text_, Font, Brushes.Black, rect, RealStyle.Format);
         }
 
         public override float RealWidth(Graphics g)
@@ -459,7 +460,8 @@ namespace Rep
 
             RectangleF rect = new RectangleF(left, top, width, height);
 
-            g.DrawRectangle(new Pen(Brushes.Black, 0.01F), left, top, width, height);
+            using (Pen pen = new Pen(Brushes.Black, 0.01F))
+                g.DrawRectangle(pen, left, top, width, height);
 
             if (val_)
             {
@@ -838,7 +840,8 @@ namespace Rep
             float left = RealLeft(g);
             float top = RealTop(g);
 
-            g.DrawRectangle(new Pen(Brushes.Black, 0.01F), left, top, width, height);
+            using (Pen pen = new Pen(Brushes.Black, 0.01F))
+                g.DrawRectangle(pen, left, top, width, height);
 
             foreach (Cell c in cells_.Values)
             {
@@ -885,6 +888,9 @@ namespace Rep
         public override float RealHeight(Graphics g, float w)
         {
             float height = 0F;
+
+            if (parent_ != null)
+                CalculateWidth(g, w);
 
             for (int i = 0; i < RowCount; ++i)
             {
