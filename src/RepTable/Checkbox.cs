@@ -27,7 +27,9 @@ namespace RepTable
         {
             Style style = new Style(style_);
             style.ApplyStyle("fontStyle:bold");
-            float h = GraphicsText.MeasureString(g, "V", style.Font).Height;
+            float h;
+            using (Font f = style.Font)
+                h = GraphicsText.MeasureString(g, "V", f).Height;
             return h;
         }
         public override bool Print(Graphics g, ref RectangleF rf)
@@ -39,19 +41,25 @@ namespace RepTable
                 float w = GetSize(g);
                 RectangleF prect = parent_.Rectangle;
                 RectangleF rect = new RectangleF(prect.X + Location.X, prect.Y + Location.Y, w, w);
-                if (style_.Format.Alignment == StringAlignment.Center)
+                StringAlignment align;
+                using (StringFormat sf = style_.Format)
+                    align = sf.Alignment;
+                if (align == StringAlignment.Center)
                 {
                     rect = new RectangleF(prect.X + prect.Width / 2 - w / 2 + Location.X, prect.Y, w, w);
                 }
-                if (style_.Format.Alignment == StringAlignment.Far)
+                if (align == StringAlignment.Far)
                 {
                     rect = new RectangleF(prect.Right - w - Location.X, prect.Y, w, w);
                 }
                 if (checked_)
                 {
-                    GraphicsText.DrawString(g, "V", style.Font, Brushes.Black, rect, style.Format);
+                    using (Font f = style.Font)
+                    using (StringFormat sf = style.Format)
+                        GraphicsText.DrawString(g, "V", f, Brushes.Black, rect, sf);
                 }
-                g.DrawRectangle(new Pen(Brushes.Black, 0.01F), rect.X, rect.Y, rect.Width, rect.Height);
+                using (Pen p = new Pen(Brushes.Black, 0.01F))
+                    g.DrawRectangle(p, rect.X, rect.Y, rect.Width, rect.Height);
                 return true;
             }
             return false;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace RepTable
 {
@@ -74,9 +75,9 @@ namespace RepTable
                     foreach (string s in pStyle)
                     {
                         string[] vals = s.Split(new char[] { ':' });
-                        if (!values_.ContainsKey(vals[0]))
+                        if (!values_.ContainsKey(vals[0].Trim()))
                         {
-                            values_[vals[0]] = vals[1];
+                            values_[vals[0].Trim()] = vals[1].Trim();
                         }
                     }
                 }
@@ -139,7 +140,7 @@ namespace RepTable
 				float fontSize = 10;
 				if ( values_.ContainsKey("fontSize") )
 				{
-					fontSize = Convert.ToSingle(values_["fontSize"]);
+					fontSize = Convert.ToSingle(values_["fontSize"], CultureInfo.InvariantCulture);
 				}
 				return fontSize;
 			}

@@ -102,7 +102,8 @@ namespace RepTable
                     rf.Width += elf.Right - rf.Right;
             }
             if (outerBorderWidth > 0)
-                g.DrawRectangle(new Pen(Brushes.Black, outerBorderWidth), rf.X, rf.Y, rf.Width, rf.Height);
+                using (Pen p = new Pen(Brushes.Black, outerBorderWidth))
+                    g.DrawRectangle(p, rf.X, rf.Y, rf.Width, rf.Height);
             if (innerBorderWidth > 0)
             {
                 Pen p = new Pen(Brushes.Black, innerBorderWidth);
@@ -114,21 +115,25 @@ namespace RepTable
                 {
                     g.DrawLine(p, rf.Left, rows_[i].Top, rf.Right, rows_[i].Top);
                 }
+                p.Dispose();
             }
             if (bottomBorderWidth > 0)
             {
                 Pen p = new Pen(Brushes.Black, bottomBorderWidth);
                 g.DrawLine(p, rf.Left, rows_[rows_.Count - 1].Top, rf.Right, rows_[rows_.Count - 1].Top);
+                p.Dispose();
             }
             if (leftBorderWidth > 0)
             {
                 Pen p = new Pen(Brushes.Black, leftBorderWidth);
                 g.DrawLine(p, rf.Left, rows_[rows_.Count - 1].Top, rf.Left, rows_[rows_.Count - 1].Top + rows_[rows_.Count - 1].Height);
+                p.Dispose();
             }
             if (rightBorderWidth > 0)
             {
                 Pen p = new Pen(Brushes.Black, rightBorderWidth);
                 g.DrawLine(p, rf.Right, rows_[rows_.Count - 1].Top, rf.Right, rows_[rows_.Count - 1].Top + rows_[rows_.Count - 1].Height);
+                p.Dispose();
             }
             foreach (Cell c in cells_.Values)
             {
@@ -137,30 +142,35 @@ namespace RepTable
                     RectangleF rect = c.Rectangle;
                     Pen p = new Pen(Brushes.Black, c.topBorderWidth);
                     g.DrawLine(p, rect.Left, rect.Top, rect.Right, rect.Top);
+                    p.Dispose();
                 }
                 if (c.bottomBorderWidth > 0)
                 {
                     RectangleF rect = c.Rectangle;
                     Pen p = new Pen(Brushes.Black, c.bottomBorderWidth);
                     g.DrawLine(p, rect.Left, rect.Bottom, rect.Right, rect.Bottom);
+                    p.Dispose();
                 }
                 if (c.rightBorderWidth > 0)
                 {
                     RectangleF rect = c.Rectangle;
                     Pen p = new Pen(Brushes.Black, c.rightBorderWidth);
                     g.DrawLine(p, rect.Right, rect.Bottom, rect.Right, rect.Top);
+                    p.Dispose();
                 }
                 if (c.leftBorderWidth > 0)
                 {
                     RectangleF rect = c.Rectangle;
                     Pen p = new Pen(Brushes.Black, c.leftBorderWidth);
                     g.DrawLine(p, rect.Left, rect.Bottom, rect.Left, rect.Top);
+                    p.Dispose();
                 }
                 if (c.outerBorderWidth > 0)
                 {
                     RectangleF rect = c.Rectangle;
                     Pen p = new Pen(Brushes.Black, c.outerBorderWidth);
                     g.DrawRectangle(p, rect.X, rect.Y, rect.Width, rect.Height);
+                    p.Dispose();
                 }
             }
             return true;
@@ -326,6 +336,16 @@ namespace RepTable
                 if (cells_.ContainsKey(key))
                     cells_.Remove(key);
             }
+            for (int i = row; i < Rows.Count; i++)
+                Rows[i].index_ = i;
+            List<Cell> below = new List<Cell>();
+            foreach (Cell c in cells_.Values)
+                if (c.row_ > row)
+                    below.Add(c);
+            foreach (Cell c in below)
+                cells_.Remove(CellKey(c.col_, c.row_));
+            foreach (Cell c in below)
+                cells_.Add(CellKey(c.col_, --c.row_), c);
         }
         public Cell GetCell(int col, int row)
         {
@@ -399,8 +419,8 @@ namespace RepTable
 
             int colSpan_ = 1;
             int rowSpan_ = 1;
-            int row_ = -1;
-            int col_ = -1;
+            internal int row_ = -1;
+            internal int col_ = -1;
             Element element_ = null;
             Table parent_ = null;
 
@@ -465,7 +485,7 @@ namespace RepTable
             }
             Table parent_ = null;
             SizeType sizeType_ = SizeType.AutoSize;
-            int index_ = -1;
+            internal int index_ = -1;
             float height_ = 0;
             public Row(Table parent)
             {

@@ -12,7 +12,10 @@ namespace RepTable
             StringFormat sf = new StringFormat();
             SizeF size = GraphicsText.MeasureString(g, text_, style_.Font, rf, sf);
             if (size.Width < width || text_.Length == 0)
+            {
+                sf.Dispose();
                 return "";
+            }
             int index = 0;
             string text = "";
 
@@ -28,20 +31,24 @@ namespace RepTable
             }
             rest = text_.Substring(text.Length);
             text_ = text;
+            sf.Dispose();
             return rest;
         }
         public static SizeF OneLineSize(Graphics g, string text, string style)
         {
             Style style_ = new Style(style);
-            return GraphicsText.MeasureString(g, text, style_.Font, new PointF(), new StringFormat());
+            using (StringFormat sf = new StringFormat())
+                return GraphicsText.MeasureString(g, text, style_.Font, new PointF(), sf);
         }
         public SizeF OneLineSize(Graphics g)
         {
-            return GraphicsText.MeasureString(g, text_, style_.Font, new PointF(), new StringFormat());
+            using (StringFormat sf = new StringFormat())
+                return GraphicsText.MeasureString(g, text_, style_.Font, new PointF(), sf);
         }
         public SizeF LineSize(Graphics g, SizeF size)
         {
-            return GraphicsText.MeasureString(g, text_, style_.Font, size, new StringFormat());
+            using (StringFormat sf = new StringFormat())
+                return GraphicsText.MeasureString(g, text_, style_.Font, size, sf);
         }
         private string text_ = "";
         public Text(string text, string style)
@@ -71,14 +78,17 @@ namespace RepTable
                 RectangleF rect = parent_.Rectangle;
                 if (style_.CellBackColor != Color.White)
                 {
-                    g.FillRectangle(new Pen(style_.CellBackColor).Brush, rect);
+                    using (Brush back = new SolidBrush(style_.CellBackColor))
+                        g.FillRectangle(back, rect);
                 }
                 Brush b = Brushes.Black;
                 if (style_.CellForeColor != Color.Black)
                 {
-                    b = new Pen(style_.CellForeColor).Brush;
+                    b = new SolidBrush(style_.CellForeColor);
                 }
                 GraphicsText.DrawString(g, text_, style_.Font, b, rect, style_.Format);
+                if (b != Brushes.Black)
+                    b.Dispose();
                 rf = new RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
                 return true;
             }
