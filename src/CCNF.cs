@@ -129,7 +129,6 @@ public class CCNF: Sql.IdObject<CCNF>
 		this.set("date", new DTime(date));
 		this.set("sFrom", Company.Name);
 		this.set("fromPhone", Company.Phone);			
-		this.set("client", c.Id);
 		this.set("clientName", String.Format("{0}, {1}", c.LastName, c.FirstName));
 		string clientPhones = c.getString("Phone1");
 		if (clientPhones == "") clientPhones = c.getString("Phone2");

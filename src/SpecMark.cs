@@ -21,8 +21,8 @@ public class SpecMark : CMN.DBItem<SpecMark>
     
     static public string FindName(uint id)
     {
-        var claim = Find(id);
-        return claim == null ? "" : claim.Name;
+        var mark = Find(id);
+        return mark == null ? "" : mark.Name;
     }
     
     static public Dict_t Items { get { return items_; } }
@@ -38,7 +38,7 @@ public class SpecMark : CMN.DBItem<SpecMark>
         var items = new Dict_t();
         string sql = "select id,concat('TELBELIA: ',name) as name from telbelia__specialmarks";
         sql += " union select 2000 + id,concat('PCS: ',name) as name from pss.specialmarks";
-        bool ok = LoadDict(DB.QueryCommand(sql, conn), items);
+        LoadDict(DB.QueryCommand(sql, conn), items);
         return items;
     }
 }

@@ -51,8 +51,8 @@ public class WebRobotRequest
 	static string billingPath_ = @"webrobot\base";
 	public static string BillingPath { get { return billingPath_; } set { billingPath_ = value; } }
 
-	public string RequestXml { get { string s = requestXml_; return s; } set { requestXml_ = value; } }
-	public string AnswerXml { get { string s = answerXml_; return s; } set { answerXml_ = value; } }
+	public string RequestXml { get { return requestXml_; } set { requestXml_ = value; } }
+	public string AnswerXml { get { return answerXml_; } set { answerXml_ = value; } }
 
 	public bool CreateTask(string provider, string task, int order)
 	{

@@ -18,7 +18,7 @@ namespace CALSAVIA
             {
                 eligibilities_ = new Dictionary<string, Eligibility>();
                 var conn = BillingDBUtils.OpenBillingConnection;
-                var ok = LoadList(conn, null, eligibilities_);
+                LoadList(conn, null, eligibilities_);
                 BillingDBUtils.CloseBillingConnection(conn);
             }
             return (eligibilities_.ContainsKey(member)) ? eligibilities_[member] : null;
@@ -34,8 +34,7 @@ namespace CALSAVIA
         {
             values_["member"] = r.GetAttribute("memberID");
             string s = r.GetAttribute("dob");
-            var dob = DTime.fromMMddyyyy(s, "/");
-            values_["dob"] = dob;
+            values_["dob"] = DTime.fromMMddyyyy(s, "/");
             values_["lastname"] = r.GetAttribute("lastname");
             values_["firstname"] = r.GetAttribute("firstname");
             values_["middle"] = r.GetAttribute("middle");
