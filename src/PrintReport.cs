@@ -96,7 +96,7 @@ public class PrintReport
         
         doc_.PrintPage += new PrintPageEventHandler(doc__PrintPage);
         doc_.BeginPrint += new PrintEventHandler(doc__BeginPrint);
-        doc_.EndPrint += new PrintEventHandler(doc__EndPrint1);
+        doc_.EndPrint += new PrintEventHandler(doc__EndPrint);
         dialog_.PrinterSettings.PrintToFile = false;
         doc_.DefaultPageSettings.Margins.Left = 50;
         doc_.DefaultPageSettings.Margins.Top = 50;
@@ -108,7 +108,7 @@ public class PrintReport
     virtual public void BeforeEndPrint() {
     }
 
-    private void doc__EndPrint1(object sender, PrintEventArgs e)
+    private void doc__EndPrint(object sender, PrintEventArgs e)
     {
         if (!doc_.PrintController.IsPreview) {
 
@@ -227,7 +227,6 @@ public class PrintReport
             PrintPage(e, subGraph);
             pageImage.RotateFlip(RotateFlipType.Rotate180FlipNone);
             RectangleF rect = new RectangleF(0, 0, pageImage.Width / pageImage.HorizontalResolution, pageImage.Height / pageImage.VerticalResolution);
-            RectangleF rect1 = new RectangleF(0, 0, pageImage.Width, pageImage.Height);
             e.Graphics.DrawImage(pageImage, rect); // libgdiplus shrinks a pixel source rectangle on a printer page
             e.Graphics.Flush();
             subGraph.Dispose();
@@ -402,8 +401,8 @@ public class PrintReport
         var tb = new ColumnElement();
         tb.Add("INFORMATION  UPDATES / REVIEWS:" , style + ";align:center");
         tb.Add(" ");
-        float cellWidth = (float)(page.Width / 5);
-        float cellHeight = (float)(page.Width / 4);
+        float cellWidth = page.Width / 5;
+        float cellHeight = page.Width / 4;
         float y = page.Top + page.Height - .1f;
         for (int k = 0; k < 4; k++) {
             e.Graphics.DrawLine(pen, page.Left + k * cellHeight, y, page.Left + k * cellHeight + cellWidth, y);
