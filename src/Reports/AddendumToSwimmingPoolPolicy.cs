@@ -53,7 +53,7 @@ namespace Reports
         currentClient = 0;
       }
 
-      int curr = 1;
+      int perPage = 1;
       if( currentClient < clients_.Count )
       {
         Client client = clients_[ currentClient ];
@@ -153,9 +153,9 @@ namespace Reports
         table.Print( e.Graphics, ref area );
       }
 
-      if( clients_.Count - currentClient > curr)
+      if( clients_.Count - currentClient > perPage)
       {
-        currentClient += curr;
+        currentClient += perPage;
         e.HasMorePages = true;
       }
     }

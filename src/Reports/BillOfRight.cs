@@ -13,7 +13,7 @@ namespace Reports
         string styleBold = "fontSize:9;fontStyle:bold";
         System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Brushes.Black, 0.01f);
 
-        string[] pp1 = { "1.\tThe right of access to accurate and easy-to-understand information.",
+        string[] rights = { "1.\tThe right of access to accurate and easy-to-understand information.",
                                "2.\tThe right to be treated as an adult with respect, consideration and dignity including privacy in treatment and in care of personal needs.",
                                "3.\tThe right to voice grievances and complaints regarding treatment or care that furnished or not furnished, without fear of retaliation, discrimination, coercion, or reprisal.",
                                "4.\tThe right to a choice of approved service provider(s).",     
@@ -41,7 +41,7 @@ namespace Reports
                                "21.\tThe right to be free from chemical or physical restraints.",
                                "22.\tThe right to be fully informed, as evidence by the client’s written acknowledgment of these rights, of all rules and regulations regarding client conduct and responsibilities.",};
 
-        string[] pp2 = { "1.\tThe responsibility to notify service provider(s) of any changes in care needs.", 
+        string[] responsibilities = { "1.\tThe responsibility to notify service provider(s) of any changes in care needs.", 
                                "2.\tThe responsibility to treat provider staff in a courteous and respectful manner, as well as cooperate with and respect the right of the caregivers providing care. ", 
                                "3.\tThe responsibility to be as accurate as possible when providing information on health history and personal care needs." ,
                                "4.\tThe responsibility to participate actively in decisions regarding individual health care and service/care plan." ,
@@ -92,22 +92,22 @@ namespace Reports
                     main.Add(0, main.Rows.Count, "All clients admitted to MelsaTix Community Center, Inc. have the following rights:", styleBold + ";align:center");
                 
 
-                    RepTable.Table t1 = main.AddTable(0, 2, pp1.Length);
+                    RepTable.Table t1 = main.AddTable(0, 2, rights.Length);
                     t1.Width = main.Width;
 
-                    for (int i = 0; i < pp1.Length; i++)
+                    for (int i = 0; i < rights.Length; i++)
                     {
 
-                        int index = pp1[i].IndexOf('.');
+                        int index = rights[i].IndexOf('.');
                         if (index == 1 || index == 2)
                         {
-                            t1.Add(0, i, pp1[i].Substring(0, index + 1) + " ", styleData);
-                            t1.Add(1, i, pp1[i].Substring(index + 1), styleData);
+                            t1.Add(0, i, rights[i].Substring(0, index + 1) + " ", styleData);
+                            t1.Add(1, i, rights[i].Substring(index + 1), styleData);
                         }
                         else
                         {
                             t1.Add(0, i, " ", styleData);
-                            t1.Add(1, i, pp1[i], styleData);
+                            t1.Add(1, i, rights[i], styleData);
                         }
                         t1.Columns[0].AdjustWidthByCell(i, e.Graphics);
 
@@ -115,7 +115,7 @@ namespace Reports
 
                     t1.Columns[1].Width = t1.Width - t1.Columns[0].Width;
 
-                    for (int i = 0; i < pp1.Length; i++)
+                    for (int i = 0; i < rights.Length; i++)
                         t1.Rows[i].AdjustHeightByCell(1, e.Graphics);
 
                     main.Print(e.Graphics, ref prect);
@@ -128,28 +128,28 @@ namespace Reports
                     main.Add(0, main.Rows.Count, "All clients admitted to MelsaTix Community Center, Inc. have the following responsibilities:", styleBold + ";align:center");
                     main.Add(0, main.Rows.Count, " ", "");
 
-                    RepTable.Table t2 = main.AddTable(0, 2, pp2.Length);
+                    RepTable.Table t2 = main.AddTable(0, 2, responsibilities.Length);
                     t2.Width = main.Width;
 
-                    for (int i = 0; i < pp2.Length; i++)
+                    for (int i = 0; i < responsibilities.Length; i++)
                     {
-                        int index = pp2[i].IndexOf('.');
+                        int index = responsibilities[i].IndexOf('.');
                         if (index == 1 || index == 2)
                         {
-                            t2.Add(0, i, pp2[i].Substring(0, index + 1) + " ", styleData);
-                            t2.Add(1, i, pp2[i].Substring(index + 1), styleData);
+                            t2.Add(0, i, responsibilities[i].Substring(0, index + 1) + " ", styleData);
+                            t2.Add(1, i, responsibilities[i].Substring(index + 1), styleData);
                         }
                         else
                         {
                             t2.Add(0, i, " ", styleData);
-                            t2.Add(1, i, pp2[i], styleData);
+                            t2.Add(1, i, responsibilities[i], styleData);
                         }
                         t2.Columns[0].AdjustWidthByCell(i, e.Graphics);
                     }
 
                     t2.Columns[1].Width = t2.Width - t2.Columns[0].Width;
 
-                    for (int i = 0; i < pp2.Length; i++)
+                    for (int i = 0; i < responsibilities.Length; i++)
                         t2.Rows[i].AdjustHeightByCell(1, e.Graphics);
 
                     main.Add(0, main.Rows.Count, " ", "");
@@ -161,8 +161,8 @@ namespace Reports
                     // signature table
                     RepTable.Table t3 = main.AddTable(0, main.Rows.Count, 5, 4);
                     t3.Width = main.Width;
-                    t3.Columns[1].Width = (float)main.Width / 15f;
-                    t3.Columns[3].Width = (float)main.Width / 15f;
+                    t3.Columns[1].Width = main.Width / 15f;
+                    t3.Columns[3].Width = main.Width / 15f;
 
                     t3.Add(0, 0, c.FullName, styleData + ";fontStyle:bold");
                     t3.GetCell(0, 0).bottomBorderWidth = 0.01f;

@@ -237,7 +237,7 @@ namespace Reports
         currentClient = 0;
       }
 
-      int curr = 1;
+      int perPage = 1;
       if( currentClient < clients_.Count )
       {
         Client client = clients_[ currentClient ];
@@ -259,13 +259,13 @@ namespace Reports
       }
       else
       {
-        if( clients_.Count - currentClient > curr )
+        if( clients_.Count - currentClient > perPage )
         {
           e.HasMorePages = true;
 
           if( currentPage_ % 2 == 0 )
           {
-            currentClient += curr;
+            currentClient += perPage;
           }
         }
       }
