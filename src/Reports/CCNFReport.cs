@@ -61,9 +61,9 @@ namespace Reports
 
     public override void BeforeEndPrint()
     {
-      foreach (Letter ccnf0 in ccnfList_)
+      foreach (Letter letter in ccnfList_)
       {
-        AddPrintRecord("CCNF", ccnf0 == null ? 0 : ccnf0.Id);
+        AddPrintRecord("CCNF", letter == null ? 0 : letter.Id);
       }
     }
 
@@ -263,7 +263,7 @@ namespace Reports
       if (current < ccnfList_.Count)
       {
         SizeF size;
-        float rigth = page.Left + page.Width;
+        float right = page.Left + page.Width;
         y = page.Top;
 
         PrintTitle(e, title);
@@ -352,7 +352,7 @@ namespace Reports
         x += size.Width;
         date = CurrentCCNF["i_date"] as DTime;
         PrintString(e, date == null ? "" : date.Date.ToString("MM/dd/yyyy"),
-          style10Bold, Rec(x, rigth - x), out size);
+          style10Bold, Rec(x, right - x), out size);
         x += size.Width;
         float y1 = y, maxx = x, height = 0;
 
@@ -368,7 +368,7 @@ namespace Reports
         x += size.Width;
         date = CurrentCCNF["yes_date"] as DTime;
         PrintString(e, date == null ? "" : date.Date.ToString("MM/dd/yyyy"),
-          style10Bold, Rec(x, rigth - x), out size);
+          style10Bold, Rec(x, right - x), out size);
         x += size.Width;
         if (maxx < x) maxx = x;
 
@@ -381,7 +381,7 @@ namespace Reports
         PrintString(e, "Reason:", style10, Rec(x, delta * 15), out size);
         x += size.Width;
         PrintString(e, string.Format("{0}", CurrentCCNF["no_reason"]),
-          style10Bold, Rec(x, rigth - x), out size);
+          style10Bold, Rec(x, right - x), out size);
 
         height = y - y1;
         
@@ -389,7 +389,7 @@ namespace Reports
         PrintString(e, "Frequency/\nUnits",
           style10, new RectangleF(maxx, y1, delta *2, height), out size);
         PrintString(e, string.Format("{0}", CurrentCCNF["yes_units"]),
-          style10Bold, new RectangleF(maxx + size.Width, y1, rigth - maxx - size.Width, height), out size);
+          style10Bold, new RectangleF(maxx + size.Width, y1, right - maxx - size.Width, height), out size);
 
         x = page.Left;
         PrintString(e, Titles[7], style10, Rec(x, delta * 15 / 4), out size);
@@ -400,10 +400,10 @@ namespace Reports
         {
 
           PrintCheckBox(e, x, CurrentCCNF.CCheck(n), CCNF.CheckTitles[n],
-                 style10, Rec(x, (rigth - x)/2), out rec1, false, pen);
+                 style10, Rec(x, (right - x)/2), out rec1, false, pen);
           n++;
-          PrintCheckBox(e, x + (rigth-x) / 2, CurrentCCNF.CCheck(n), CCNF.CheckTitles[n],
-                 style10, Rec(x + (rigth - x) / 2, (rigth - x) / 2), out rec1, false, pen);
+          PrintCheckBox(e, x + (right-x) / 2, CurrentCCNF.CCheck(n), CCNF.CheckTitles[n],
+                 style10, Rec(x + (right - x) / 2, (right - x) / 2), out rec1, false, pen);
           n++;
 
           y += rec1.Height + dy;

@@ -51,14 +51,10 @@ namespace Reports
                 int index = Pages.IndexOf(currentPage_);
                 more = index < Pages.Count - 1;
             }
-            float y = page.Height;
-            RepTable.Table main = null;
-
-            main = new RepTable.Table();
+            RepTable.Table main = new RepTable.Table();
             main.Location = new PointF(page.Left, page.Top / 2);
             main.Width = page.Width;
             main.margin = 0;
-            RectangleF size = new RectangleF();
 
             if (currentPage_ == 1)
             {
@@ -67,12 +63,12 @@ namespace Reports
             }
             else if (currentPage_ == 2)
             {
-                Print18(e, main);
+                PrintFunctionalStatus(e, main);
                 e.HasMorePages = true;
             }
             else if (currentPage_ == 3)
             {
-                Print19(e, main);
+                PrintTasks(e, main);
                 e.HasMorePages = true;
             }
             else if (currentPage_ == 4)
@@ -241,8 +237,7 @@ namespace Reports
         }
         private void PrintTitlePage(System.Drawing.Printing.PrintPageEventArgs e, RepTable.Table main)
         {
-            RepTable.Table t1 = null;
-            t1 = main.AddObjectRow(0, main.Rows.Count, new object[] { "CLIENT CARE PLAN", styleTitle + ";fontStyle:bold" }, e.Graphics);
+            RepTable.Table t1 = main.AddObjectRow(0, main.Rows.Count, new object[] { "CLIENT CARE PLAN", styleTitle + ";fontStyle:bold" }, e.Graphics);
             t1.AdjustRows(e.Graphics);
 
             t1 = main.AddObjectRow(0, main.Rows.Count, new object[] { "1. Client's name:", styleSimple, ccp_.getValue("l1"), styleData, "2. Medicaid #:", styleSimple, ccp_.getValue("l2"), styleData }, e.Graphics, true);
@@ -280,8 +275,8 @@ namespace Reports
             t1 = main.AddObjectRow(0, main.Rows.Count, new object[] { "11. Client’s PCP’s name: ", styleSimple,pcp, styleData }, e.Graphics);
             t1.Columns[0].Width = 2.5f;
 
-            List<string> head1 = Client.Get(ccp_.Owner, false).ICDCodes(ccp_.Date.Date, false).Select(code => code.Key + "(" + code.Value + ")").ToList<string>();
-            t1 = main.AddObjectRow(0, main.Rows.Count, new object[] { "12. Client’s Medical diagnosis: ", styleSimple, string.Join(", ", head1.ToArray()), styleData }, e.Graphics);
+            List<string> diagnoses = Client.Get(ccp_.Owner, false).ICDCodes(ccp_.Date.Date, false).Select(code => code.Key + "(" + code.Value + ")").ToList<string>();
+            t1 = main.AddObjectRow(0, main.Rows.Count, new object[] { "12. Client’s Medical diagnosis: ", styleSimple, string.Join(", ", diagnoses.ToArray()), styleData }, e.Graphics);
             t1.Columns[0].Width = 2.5f;
             t1.Columns[1].Width = t1.Width - t1.Columns[0].Width;
             t1.Rows[0].AdjustHeightByCell(1, e.Graphics);
@@ -339,26 +334,26 @@ namespace Reports
             t33.Add(0, 0, "Medical monitoring:", styleSmall);
             t33.GetCell(0, 0).ColSpan = 7;
 
-            DataRecord r33 = ccp_.Record("b20_bp");
-            DataRecord r34 = ccp_.Record("b20_hr");
-            DataRecord r35 = ccp_.Record("b20_rr");
-            DataRecord r36 = ccp_.Record("b20_bs");
-            DataRecord r37 = ccp_.Record("b20_psox");
-            DataRecord r38 = ccp_.Record("b20_w");
+            DataRecord bp = ccp_.Record("b20_bp");
+            DataRecord hr = ccp_.Record("b20_hr");
+            DataRecord rr = ccp_.Record("b20_rr");
+            DataRecord bs = ccp_.Record("b20_bs");
+            DataRecord psox = ccp_.Record("b20_psox");
+            DataRecord weight = ccp_.Record("b20_w");
 
             t33.Add(0, 1, " ", "");
             t33.Add(6, 1, " ", "");
-            t33.Add(1, 1, r33 != null && r33.Value == "1", styleSmall);
+            t33.Add(1, 1, bp != null && bp.Value == "1", styleSmall);
             t33.Add(2, 1, "BP", styleSmall);
-            t33.Add(4, 1, r34 != null && r34.Value == "1", styleSmall);
+            t33.Add(4, 1, hr != null && hr.Value == "1", styleSmall);
             t33.Add(5, 1, "HR", styleSmall);
-            t33.Add(1, 2, r35 != null && r35.Value == "1", styleSmall);
+            t33.Add(1, 2, rr != null && rr.Value == "1", styleSmall);
             t33.Add(2, 2, "RR", styleSmall);
-            t33.Add(4, 2, r36 != null && r36.Value == "1", styleSmall);
+            t33.Add(4, 2, bs != null && bs.Value == "1", styleSmall);
             t33.Add(5, 2, "BS", styleSmall);
-            t33.Add(1, 3, r37 != null && r37.Value == "1", styleSmall);
+            t33.Add(1, 3, psox != null && psox.Value == "1", styleSmall);
             t33.Add(2, 3, "PsOx", styleSmall);
-            t33.Add(4, 3, r38 != null && r38.Value == "1", styleSmall);
+            t33.Add(4, 3, weight != null && weight.Value == "1", styleSmall);
             t33.Add(5, 3, "Weight", styleSmall);
             t33.Columns[0].Width = 0.1f;
             t33.Columns[6].Width = 0.1f;
@@ -414,7 +409,7 @@ namespace Reports
             main.Print(e.Graphics);
         }
 
-        public void Print18(System.Drawing.Printing.PrintPageEventArgs e, RepTable.Table main)
+        public void PrintFunctionalStatus(System.Drawing.Printing.PrintPageEventArgs e, RepTable.Table main)
         {
             string[] items = new string[] {"19. Functional status/limitations:", null, 
                 "Hearing:", "[s18_1]", "Vision:", "[s18_2]", "Speech:", "[s18_3]",
@@ -448,7 +443,7 @@ namespace Reports
 
             main.Print(e.Graphics);
         }
-        public void Print19(System.Drawing.Printing.PrintPageEventArgs e, RepTable.Table main)
+        public void PrintTasks(System.Drawing.Printing.PrintPageEventArgs e, RepTable.Table main)
         {
             string title = "20. Tasks are to be performed:\n* - EVERY VISIT, 1 - AS NEEDED(PRN), 2 - PER CLIENT/CAREGIVER REQUEST(PPR)";
             string[] items = new string[] { null, "1. VITAL SIGNS MONITORING:", 

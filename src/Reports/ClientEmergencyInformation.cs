@@ -77,45 +77,45 @@ namespace Reports
             a.margin = 0;
             RectangleF rec = default(RectangleF);
 
-            RepTable.Table products = a.AddTable(0, 2, 4);
-            products.Width = a.Width;
-            products.Add(0, 0, Company.Name.ToUpper(), styleTitle);
-            products.Add(1, 0, Company.Address, styleAddress);
-            products.Add(1, 1, Company.City + ", " +
+            RepTable.Table t = a.AddTable(0, 2, 4);
+            t.Width = a.Width;
+            t.Add(0, 0, Company.Name.ToUpper(), styleTitle);
+            t.Add(1, 0, Company.Address, styleAddress);
+            t.Add(1, 1, Company.City + ", " +
                 Company.State + " " + Company.Zip, styleAddress);
-            products.Add(1, 2, "Phone: " + Company.Phone, styleAddress);
-            products.Add(1, 3, "Fax: " + Company.Fax, styleAddress);
-            for (int i = 0; i < products.Rows.Count; i++)
+            t.Add(1, 2, "Phone: " + Company.Phone, styleAddress);
+            t.Add(1, 3, "Fax: " + Company.Fax, styleAddress);
+            for (int i = 0; i < t.Rows.Count; i++)
             {
-                products.Columns[1].AdjustWidthByCell(i, e.Graphics);
-                products.Rows[i].Height = 0.25f;
+                t.Columns[1].AdjustWidthByCell(i, e.Graphics);
+                t.Rows[i].Height = 0.25f;
             }
-            products.GetCell(0, 0).RowSpan = 4;
+            t.GetCell(0, 0).RowSpan = 4;
 
             if (currentPage_ == 1)
             {
                 a.Add(0, "CLIENT EMERGENCY INFORMATION", styleTitle1);
                 a.Add(0, " ", "");
                 a.Add(0, " ", "");
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] { "CLIENT'S NAME:", styleSimple, client_.FullName, styleData, " ", "" },
                     e.Graphics);
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] { " ", "" },
                     e.Graphics);
-                products.bottomBorderWidth = 0.01f;
+                t.bottomBorderWidth = 0.01f;
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] {
                         "CLIENT'S ADDRESS:", styleSimple, client_.getString("r_address"), styleData, " ", "",
                         "Room#", styleSimple, client_.getString("r_room"), styleData
                     },
                     e.Graphics);
-                for (int i = 0; i < products.Columns.Count; i++)
-                    if (i != 2) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                for (int i = 0; i < t.Columns.Count; i++)
+                    if (i != 2) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] {
                         "CITY:", styleSimple, client_.getString("r_city"), styleData, " ", "",
                         "STATE:", styleSimple, client_.getString("r_state"), styleData, 
@@ -123,10 +123,10 @@ namespace Reports
                         "COUNTY:", styleSimple, client_.RealCountyName, styleData, " ", ""
                     },
                     e.Graphics);
-                for (int i = 0; i < products.Columns.Count; i++)
-                    if (i != 2 && i != 6 && i != 9) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                for (int i = 0; i < t.Columns.Count; i++)
+                    if (i != 2 && i != 6 && i != 9) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] {
                         "PHONE#:", styleSimple, client_.getString("Phone1"), styleData, " ", "",
                         client_.getString("Phone2"), styleData, " ", ""
@@ -138,78 +138,78 @@ namespace Reports
                         "SSN:", client_.SSNReport, "MEDICAID #", client_.Medicaid, " ", 
                             "MEDICARE #", client_.getString("Medicare")
                 };
-                products = a.AddTable(0, 5, 2);
-                products.Width = a.Width;
+                t = a.AddTable(0, 5, 2);
+                t.Width = a.Width;
                 for (int i = 0; i < inf.Length; i++)
                 {
-                    int j = i % products.Columns.Count, k = i / products.Columns.Count;
-                    products.Add(j, k, inf[i], 
+                    int j = i % t.Columns.Count, k = i / t.Columns.Count;
+                    t.Add(j, k, inf[i], 
                         (j == 1 || j == 4 || j == 7) ? styleData : styleSimple);
-                    products.Columns[j].AdjustWidthByCell(k, e.Graphics);
+                    t.Columns[j].AdjustWidthByCell(k, e.Graphics);
                 }
-                products.Columns[2].Width = 1;
+                t.Columns[2].Width = 1;
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] { " ", "" }, e.Graphics);
-                products.bottomBorderWidth = 0.01f;
+                t.bottomBorderWidth = 0.01f;
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] {
                         "PHYSICIAN'S  NAME:", styleSimple, client_.getValue("Doctor.Name"), 
                         styleData, " ", "", "UPIN #", styleSimple, client_.getValue("Doctor.Upin"), styleData, 
                         " ", ""
                     },
                     e.Graphics);
-                for (int i = 0; i < products.Columns.Count; i++)
-                    if (i != 2 && i != 5) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                for (int i = 0; i < t.Columns.Count; i++)
+                    if (i != 2 && i != 5) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] {
                         "ADDRESS:", styleSimple, client_.getValue("Doctor.Address"), 
                         styleData, " ", ""
                     },
                     e.Graphics);
-                products.Columns[0].AdjustWidthByCell(0, e.Graphics);
-                products.Columns[1].AdjustWidthByCell(0, e.Graphics);
+                t.Columns[0].AdjustWidthByCell(0, e.Graphics);
+                t.Columns[1].AdjustWidthByCell(0, e.Graphics);
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] { 
                         "PHONE:", styleSimple, client_.getValue("Doctor.Phone") + " " + client_.getString("Doctor.PhoneExt"), 
                         styleData, " ", "", "FAX:", styleSimple, client_.getValue("Doctor.Fax") + " " + client_.getValue("Doctor.FaxExt"), styleData, 
                         " ", ""
                     },
                     e.Graphics);
-                for (int i = 0; i < products.Columns.Count; i++)
-                    if (i != 2 && i != 5) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                for (int i = 0; i < t.Columns.Count; i++)
+                    if (i != 2 && i != 5) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] { " ", "" }, e.Graphics);
-                products.bottomBorderWidth = 0.01f;
+                t.bottomBorderWidth = 0.01f;
 
-                string hosp1 = DictItem.FindName(client_.getUInt("Hospital1"), Hospital.Items);
-                hosp1 += ", " + DictItem.FindName(client_.getUInt("Hospital2"), Hospital.Items);
-                hosp1 = hosp1.Trim(new char[] { ',', ' ' });
+                string hospitals = DictItem.FindName(client_.getUInt("Hospital1"), Hospital.Items);
+                hospitals += ", " + DictItem.FindName(client_.getUInt("Hospital2"), Hospital.Items);
+                hospitals = hospitals.Trim(new char[] { ',', ' ' });
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] { 
-                        "HOSPITAL PREFERENCE:", styleSimple, hosp1, styleData, " ", ""}, e.Graphics);
-                products.Columns[0].AdjustWidthByCell(0, e.Graphics);
-                products.Columns[1].AdjustWidthByCell(0, e.Graphics);
+                        "HOSPITAL PREFERENCE:", styleSimple, hospitals, styleData, " ", ""}, e.Graphics);
+                t.Columns[0].AdjustWidthByCell(0, e.Graphics);
+                t.Columns[1].AdjustWidthByCell(0, e.Graphics);
 
                 a.Add(0, " ", "");
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] {
                         "ALLERGIES:", styleSimple, client_.getString("allergies"), 
                         styleData, " ", ""
                     },
                     e.Graphics);
-                products.Columns[0].AdjustWidthByCell(0, e.Graphics);
-                products.Columns[1].AdjustWidthByCell(0, e.Graphics);
+                t.Columns[0].AdjustWidthByCell(0, e.Graphics);
+                t.Columns[1].AdjustWidthByCell(0, e.Graphics);
 
                 a.Add(0, " ", "");
 
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] {
                         "ADVANCE DIRECTIVES:     ", styleSimple,
                         "     ", "", client_.getUInt("AdvanceDirectives") == 1, styleSimple, 
@@ -221,8 +221,8 @@ namespace Reports
                         styleSimple, " ", ""
                     },
                     e.Graphics);
-                for (int i = 0; i < products.Columns.Count; i++)
-                    if (i != 6 && i != 13) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                for (int i = 0; i < t.Columns.Count; i++)
+                    if (i != 6 && i != 13) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
 
                 a.Add(0, " ", "");
                 a.Add(0, " ", "");
@@ -237,17 +237,17 @@ namespace Reports
                     client_.getString("EmPhone2H"), " ", "(W)", client_.getString("EmPhone2W"),
                     " ", ""
                 };
-                products = a.AddTable(0, 5, 4);
-                products.Width = a.Width;
+                t = a.AddTable(0, 5, 4);
+                t.Width = a.Width;
                 for (int i = 0; i < inf.Length; i++)
                 {
-                    int j = i % products.Columns.Count, k = i / products.Columns.Count;
+                    int j = i % t.Columns.Count, k = i / t.Columns.Count;
                     string style = (j == 1 || j == 4 || j == 7) ? styleData : styleSimple;
                     if (j == 3 && (k % 2 == 1)) style += ";align:center";
-                    products.Add(j, k, inf[i], style);
-                    products.Columns[j].AdjustWidthByCell(k, e.Graphics);
+                    t.Add(j, k, inf[i], style);
+                    t.Columns[j].AdjustWidthByCell(k, e.Graphics);
                 }
-                products.Columns[2].Width = 1;
+                t.Columns[2].Width = 1;
 
                 a.Add(0, " ", "");
                 a.AddObjectRow(0, a.Rows.Count,
@@ -279,22 +279,22 @@ namespace Reports
                         },
                         e.Graphics, true);
 
-                string textluong = client_.Info;
+                string history = client_.Info;
 
                 a.Add(0, " ", "");
                 a.Add(0, " ", "");
-                products = a.AddObjectRow(0, a.Rows.Count,
+                t = a.AddObjectRow(0, a.Rows.Count,
                     new object[] { "Member's medical history and health problem:", styleTitle1 },
                     e.Graphics);
 
                 a.Add(0, " ", "");
-                products = a.AddObjectRow(0, a.Rows.Count,
-                    new object[] { textluong, styleSimple },
+                t = a.AddObjectRow(0, a.Rows.Count,
+                    new object[] { history, styleSimple },
                     e.Graphics);
-                products.Width = a.Width;
-                products.Columns[0].Width = a.Width;
-                products.Rows[0].AdjustHeightByCell(0, e.Graphics);
-                products.GetCell(0, 0).bottomBorderWidth = 0.01f;
+                t.Width = a.Width;
+                t.Columns[0].Width = a.Width;
+                t.Rows[0].AdjustHeightByCell(0, e.Graphics);
+                t.GetCell(0, 0).bottomBorderWidth = 0.01f;
 
                 a.Add(0, " ", "");
                 a.Add(0, " ", "");
@@ -304,19 +304,19 @@ namespace Reports
                 a.Add(0, " ", "");
                 a.Add(0, " ", "");
                 
-                RepTable.Table productRow1 = a.AddObjectRow(0, a.Rows.Count,
+                RepTable.Table updatesTitle = a.AddObjectRow(0, a.Rows.Count,
                     new object[] { 
                         "INFORMATION UPDATES/REVIEWS:", styleData + ";align:center" 
                     },
                     e.Graphics);
-                RepTable.Table productRow2 = a.AddObjectRow(0, a.Rows.Count,
+                RepTable.Table updatesLines = a.AddObjectRow(0, a.Rows.Count,
                     new object[] {
                         "_______________", styleData, "_______________", styleData, 
                         "_______________", styleData, "_______________", styleData
                     },
                     e.Graphics);
-                productRow1.AdjustRows(e.Graphics);
-                productRow2.AdjustRows(e.Graphics);
+                updatesTitle.AdjustRows(e.Graphics);
+                updatesLines.AdjustRows(e.Graphics);
 
                 a.Print(e.Graphics, ref rec);
             }

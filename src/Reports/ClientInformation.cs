@@ -24,8 +24,8 @@ namespace Reports
         // defines the positioning of this table
         float y = 0;
 
-        string style14 = "fontSize:10";
-        string style14Bold = "fontSize:10;fontStyle:bold,italic";
+        string style10 = "fontSize:10";
+        string style10Bold = "fontSize:10;fontStyle:bold,italic";
 
         string styleTitle = "fontName:Arial;fontSize:12;fontStyle:bold,italic";
         string styleTitle1 = "fontName:Arial;fontSize:14;fontStyle:bold";
@@ -76,20 +76,20 @@ namespace Reports
             a.margin = 0;
             RectangleF rec = default(RectangleF);
 
-            RepTable.Table products = a.AddTable(0, 2, 4);
-            products.Width = a.Width;
-            products.Add(0, 0, Company.Name.ToUpper(), styleTitle);
-            products.Add(1, 0, Company.Address, styleAddress);
-            products.Add(1, 1, Company.City + ", " +
+            RepTable.Table t = a.AddTable(0, 2, 4);
+            t.Width = a.Width;
+            t.Add(0, 0, Company.Name.ToUpper(), styleTitle);
+            t.Add(1, 0, Company.Address, styleAddress);
+            t.Add(1, 1, Company.City + ", " +
                 Company.State + " " + Company.Zip, styleAddress);
-            products.Add(1, 2, "Phone: " + Company.Phone, styleAddress);
-            products.Add(1, 3, "Fax: " + Company.Fax, styleAddress);
-            for (int i = 0; i < products.Rows.Count; i++)
+            t.Add(1, 2, "Phone: " + Company.Phone, styleAddress);
+            t.Add(1, 3, "Fax: " + Company.Fax, styleAddress);
+            for (int i = 0; i < t.Rows.Count; i++)
             {
-                products.Columns[1].AdjustWidthByCell(i, e.Graphics);
-                products.Rows[i].Height = 0.25f;
+                t.Columns[1].AdjustWidthByCell(i, e.Graphics);
+                t.Rows[i].Height = 0.25f;
             }
-            products.GetCell(0, 0).RowSpan = 4;
+            t.GetCell(0, 0).RowSpan = 4;
 
             a.Add(0, "CLIENT INFORMATION", styleTitle1);
             a.Add(0, " ", "");
@@ -106,35 +106,35 @@ namespace Reports
                      "LAST NAME:", client_.LastName, " ",   "FIRST NAME", client_.FirstName, " ",
                      "MI:", client_.getString("MidName")
             };
-            products = a.AddTable(0, 8, 4);
-            products.Width = a.Width;
+            t = a.AddTable(0, 8, 4);
+            t.Width = a.Width;
             for (int i = 0; i < f.Length; i++)
             {
-                int j = i % products.Columns.Count;
-                int k = i / products.Columns.Count;
-                products.Add(j, k, f[i], 
+                int j = i % t.Columns.Count;
+                int k = i / t.Columns.Count;
+                t.Add(j, k, f[i], 
                     (j == 1 || j == 4 || j == 7) ? styleData : styleSimple);
-                products.Columns[j].AdjustWidthByCell(k, e.Graphics);
+                t.Columns[j].AdjustWidthByCell(k, e.Graphics);
             }
-            products.Add(0, 3, " ", "");
-            products.GetCell(0, 3).ColSpan = products.Columns.Count;
-            products.Columns[2].Width = 1;
-            products.Columns[5].Width = 0.5f;
-            products.Rows[3].Height = 0.03f;
-            products.GetCell(0, 3).bottomBorderWidth = 0.01f;
+            t.Add(0, 3, " ", "");
+            t.GetCell(0, 3).ColSpan = t.Columns.Count;
+            t.Columns[2].Width = 1;
+            t.Columns[5].Width = 0.5f;
+            t.Rows[3].Height = 0.03f;
+            t.GetCell(0, 3).bottomBorderWidth = 0.01f;
 
             a.Add(0, " ", "");
 
-            products = a.AddObjectRow(0, a.Rows.Count,
+            t = a.AddObjectRow(0, a.Rows.Count,
                 new object[] {
                     "ADDRESS:", styleSimple, client_.getString("r_address"), styleData, " ", "",
                     "APT#", styleSimple, client_.getString("r_room"), styleData
                 },
                 e.Graphics);
-            for (int i = 0; i < products.Columns.Count; i++)
-                if (i != 2) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+            for (int i = 0; i < t.Columns.Count; i++)
+                if (i != 2) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
 
-            products = a.AddObjectRow(0, a.Rows.Count,
+            t = a.AddObjectRow(0, a.Rows.Count,
                 new object[] {
                     "CITY:", styleSimple, client_.getString("r_city"), styleData, " ", "",
                     "STATE:", styleSimple, client_.getString("r_state"), styleData, "  ZIP:", styleSimple, 
@@ -142,33 +142,33 @@ namespace Reports
                     "COUNTY:", styleSimple, client_.RealCountyName, styleData, " ", ""
                 },
                 e.Graphics);
-            for (int i = 0; i < products.Columns.Count; i++)
-                if (i != 2 && i != 6 && i != 9) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+            for (int i = 0; i < t.Columns.Count; i++)
+                if (i != 2 && i != 6 && i != 9) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
 
-            products = a.AddTable(0, 6, 2);
-            products.Width = a.Width;
-            products.Add(0, 0, "PHONE:", styleSimple);
-            products.Add(0, 1, "PHONE:", styleSimple);
-            products.Add(3, 0, "DOB:", styleSimple);
-            products.Add(3, 1, "SSN:", styleSimple);
-            products.Add(1, 0, client_.getString("Phone1"), styleData);
-            products.Add(1, 1, client_.getString("Phone2"), styleData);
-            products.Add(4, 0, DTime.ToMMddyyyy(client_.getDate("DBirth"), "/"), styleData);
-            products.Add(4, 1, client_.SSNReport, styleData);
-            products.Columns[0].AdjustWidthByCell(0, e.Graphics);
-            products.Columns[3].AdjustWidthByCell(0, e.Graphics);
-            products.Columns[1].AdjustWidthByCell(0, e.Graphics);
-            products.Columns[1].AdjustWidthByCell(1, e.Graphics);
-            products.Columns[4].AdjustWidthByCell(0, e.Graphics);
-            products.Columns[4].AdjustWidthByCell(1, e.Graphics);
+            t = a.AddTable(0, 6, 2);
+            t.Width = a.Width;
+            t.Add(0, 0, "PHONE:", styleSimple);
+            t.Add(0, 1, "PHONE:", styleSimple);
+            t.Add(3, 0, "DOB:", styleSimple);
+            t.Add(3, 1, "SSN:", styleSimple);
+            t.Add(1, 0, client_.getString("Phone1"), styleData);
+            t.Add(1, 1, client_.getString("Phone2"), styleData);
+            t.Add(4, 0, DTime.ToMMddyyyy(client_.getDate("DBirth"), "/"), styleData);
+            t.Add(4, 1, client_.SSNReport, styleData);
+            t.Columns[0].AdjustWidthByCell(0, e.Graphics);
+            t.Columns[3].AdjustWidthByCell(0, e.Graphics);
+            t.Columns[1].AdjustWidthByCell(0, e.Graphics);
+            t.Columns[1].AdjustWidthByCell(1, e.Graphics);
+            t.Columns[4].AdjustWidthByCell(0, e.Graphics);
+            t.Columns[4].AdjustWidthByCell(1, e.Graphics);
 
-            products = a.AddObjectRow(0, a.Rows.Count,
+            t = a.AddObjectRow(0, a.Rows.Count,
                 new object[] { " ", "" }, e.Graphics);
-            products.bottomBorderWidth = 0.01f;
+            t.bottomBorderWidth = 0.01f;
 
             a.Add(0, " ", "");
             
-            products = a.AddObjectRow(0, a.Rows.Count,
+            t = a.AddObjectRow(0, a.Rows.Count,
                 new object[] {
                     "AGE: ", styleSimple, client_.AgeOnDate(DateTime.Now).ToString(), styleData, 
                         "  ", "", 
@@ -181,25 +181,25 @@ namespace Reports
                     "  RACE: ", styleSimple, client_.RaceName, styleData 
                 },
                 e.Graphics);
-            for (int i = 0; i < products.Columns.Count; i++) {
-                products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+            for (int i = 0; i < t.Columns.Count; i++) {
+                t.Columns[i].AdjustWidthByCell(0, e.Graphics);
             }
 
 
-            products = a.AddObjectRow(0, a.Rows.Count,
+            t = a.AddObjectRow(0, a.Rows.Count,
                 new object[] {
                     "WEIGHT: ", styleSimple, client_.getString("weight"), styleData, 
                     "  ", "", "   HEIGHT: ", styleSimple, client_.getString("height"), styleData, " ", "" 
                 },
                 e.Graphics);
-            for (int i = 0; i < products.Columns.Count; i++)
+            for (int i = 0; i < t.Columns.Count; i++)
             {
-                products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                t.Columns[i].AdjustWidthByCell(0, e.Graphics);
             }
 
-            products = a.AddObjectRow(0, a.Rows.Count,
+            t = a.AddObjectRow(0, a.Rows.Count,
                 new object[] { " ", "" }, e.Graphics);
-            products.bottomBorderWidth = 0.01f;
+            t.bottomBorderWidth = 0.01f;
 
             a.Add(0, " ", "");
 
@@ -215,20 +215,20 @@ namespace Reports
             inf.Columns[2].AdjustWidthByCell(0, e.Graphics);
 
             var caseManager = CaseManagerService.Get(client_);
-            products = inf.AddObjectRow(0, 0,
+            t = inf.AddObjectRow(0, 0,
                     new object[] {
                         "CASE MANAGER NAME:", styleSimple, 
                         (caseManager != null ? caseManager.Name ?? "" : " "), 
                         styleData, " ", ""
                     },
                     e.Graphics);
-            for (int i = 0; i < products.Columns.Count; i++)
-                if (i != 2) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+            for (int i = 0; i < t.Columns.Count; i++)
+                if (i != 2) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
 
             string strPhone = caseManager != null ? caseManager.Phone : " ";
             if ((caseManager?.PhoneExt ?? "").Length > 0) 
                 strPhone += " (ext. " + caseManager.PhoneExt + ")";
-            products = inf.AddObjectRow(0, 1,
+            t = inf.AddObjectRow(0, 1,
                 new object[] {
                     "PHONE:", styleSimple, 
                         strPhone, styleData,
@@ -237,45 +237,45 @@ namespace Reports
                     (caseManager != null ? caseManager.Fax ?? "" : " "), styleData
                 },
                 e.Graphics);
-            for (int i = 0; i < products.Columns.Count; i++)
-                products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+            for (int i = 0; i < t.Columns.Count; i++)
+                t.Columns[i].AdjustWidthByCell(0, e.Graphics);
             a.Add(0, " ", "");
             a.Add(0, " ", "");
 
             a.Add(0, "PRIMARY PAYOR SOURCE", styleTitle1);
             a.Add(0, " ", "");
-            products = a.AddTable(0, 9, 2);
-            products.Width = a.Width;
-            products.Add(0, 0, "MEDICARE #", styleSimple);
-            products.Add(3, 0, "PART \"A\"", styleSimple);
-            products.Add(5, 0, "    PART \"B\"", styleSimple);
-            products.Add(7, 0, "    PART \"C\"   ", styleSimple);
-            products.Add(9, 0, "    PART \"D\"   ", styleSimple);
-            products.Add(0, 1, "MEDICAID #", styleSimple);
-            products.Add(3, 1, "PRIVATE PAY        ", styleSimple);
-            products.Add(5, 1, " ", styleSimple);
-            products.Add(7, 1, "    INDIGENT", styleSimple);
-            products.Add(1, 0, client_.getString("Medicare"), styleData);
-            products.Add(4, 0, client_.getBool("MedicaidA"), styleSimple);
-            products.Add(6, 0, client_.getBool("MedicaidB"), styleSimple);
-            products.Add(8, 0, client_.getBool("MedicaidC"), styleSimple);
-            products.Add(10, 0, client_.getBool("MedicaidD"), styleSimple);
-            products.Add(1, 1, client_.Medicaid, styleData);
-            products.Add(4, 1, client_.getBool("PrivatePay"), styleSimple);
-            products.Add(8, 1, client_.getBool("Indigent"), styleSimple);
-            for (int i = 0; i < products.Columns.Count; i++) {
-                if (i != 2) products.Columns[i].AdjustWidthByCell(0, e.Graphics);
-                if (i != 2) products.Columns[i].AdjustWidthByCell(1, e.Graphics);
+            t = a.AddTable(0, 9, 2);
+            t.Width = a.Width;
+            t.Add(0, 0, "MEDICARE #", styleSimple);
+            t.Add(3, 0, "PART \"A\"", styleSimple);
+            t.Add(5, 0, "    PART \"B\"", styleSimple);
+            t.Add(7, 0, "    PART \"C\"   ", styleSimple);
+            t.Add(9, 0, "    PART \"D\"   ", styleSimple);
+            t.Add(0, 1, "MEDICAID #", styleSimple);
+            t.Add(3, 1, "PRIVATE PAY        ", styleSimple);
+            t.Add(5, 1, " ", styleSimple);
+            t.Add(7, 1, "    INDIGENT", styleSimple);
+            t.Add(1, 0, client_.getString("Medicare"), styleData);
+            t.Add(4, 0, client_.getBool("MedicaidA"), styleSimple);
+            t.Add(6, 0, client_.getBool("MedicaidB"), styleSimple);
+            t.Add(8, 0, client_.getBool("MedicaidC"), styleSimple);
+            t.Add(10, 0, client_.getBool("MedicaidD"), styleSimple);
+            t.Add(1, 1, client_.Medicaid, styleData);
+            t.Add(4, 1, client_.getBool("PrivatePay"), styleSimple);
+            t.Add(8, 1, client_.getBool("Indigent"), styleSimple);
+            for (int i = 0; i < t.Columns.Count; i++) {
+                if (i != 2) t.Columns[i].AdjustWidthByCell(0, e.Graphics);
+                if (i != 2) t.Columns[i].AdjustWidthByCell(1, e.Graphics);
             }
 
-            products = a.AddObjectRow(0, a.Rows.Count,
+            t = a.AddObjectRow(0, a.Rows.Count,
                 new object[] {
                     "PRIVATE INSURANCE:", styleSimple, client_.getString("PrivateInsurance"), 
                     styleData, " ", ""
                 },
                 e.Graphics);
-            for (int i = 0; i < products.Columns.Count; i++) {
-                products.Columns[i].AdjustWidthByCell(0, e.Graphics);
+            for (int i = 0; i < t.Columns.Count; i++) {
+                t.Columns[i].AdjustWidthByCell(0, e.Graphics);
             }
 
             a.Add(0, " ", "");
@@ -297,21 +297,21 @@ namespace Reports
         private void PrintStringMember(PrintPageEventArgs e, string member, RectangleF rec, ref SizeF size)
         {
             string info = String.Format("{0}", client_.get(member));
-            PrintString(e, info, style14Bold, rec, ref size);
+            PrintString(e, info, style10Bold, rec, ref size);
         }
 
         private void PrintDateMember(PrintPageEventArgs e, string member, RectangleF rec, ref SizeF size)
         {
             DTime t = client_.get(member) as DTime;
             string info = DTime.ToMMddyyyy(t,"/");
-            PrintString(e, info, style14Bold, rec, ref size);
+            PrintString(e, info, style10Bold, rec, ref size);
         }
 
         private void PrintBool(PrintPageEventArgs e, bool check, RectangleF rec, ref SizeF size)
         {
             string s = check ? "V" : " ";
-            SizeF v = base.GetSize(e, "V", style14Bold);
-            PrintString(e, s, check ? style14Bold : style14, rec, ref size);
+            SizeF v = base.GetSize(e, "V", style10Bold);
+            PrintString(e, s, check ? style10Bold : style10, rec, ref size);
             e.Graphics.DrawRectangle(pen, rec.X, rec.Y, v.Height, v.Height);
             size.Height = v.Height; size.Width = v.Height;
         }
