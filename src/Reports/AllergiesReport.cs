@@ -55,15 +55,14 @@ namespace Reports
             table.Print(e.Graphics, ref rf);
             top += rf.Height + rf.Location.Y;
 
-            float extracoef = page.Height * 0.9F - rf.Height;
+            float availHeight = page.Height * 0.9F - rf.Height;
 
             if (currentPage_ == 1)
             {
                 currentClient = 0;
             }
 
-            float rowheight = 0.2F;
-            int rows = (int)((extracoef - rowheight) / rowheight);
+            int rows = (int)((availHeight - rowHeight) / rowHeight);
             if (rows > clients_.Count - currentClient)
                 rows = clients_.Count - currentClient;
             Table t = table.AddTable(0, 4, rows); 
@@ -72,7 +71,7 @@ namespace Reports
             t.Add(1, 0, "Last Name", styleBold);
             t.Add(2, 0, "First Name", styleBold);
             t.Add(3, 0, "Allergies", styleBold);
-            t.Rows[0].Height = rowheight;
+            t.Rows[0].Height = rowHeight;
             for (int j = 0; j < t.Columns.Count; j++)
             {
                 t.GetCell(j, 0).outerBorderWidth = 0.01F;
@@ -87,7 +86,7 @@ namespace Reports
                 t.Add(1, i + 1, client.LastName, style + ";align:center");
                 t.Add(2, i + 1, client.FirstName, style + ";align:center");
                 t.Add(3, i + 1, client.getString("allergies"), style + ";align:center");
-                t.Rows[i + 1].Height = rowheight;
+                t.Rows[i + 1].Height = rowHeight;
                 for (int j = 0; j < t.Columns.Count; j++)
                 {
                     t.GetCell(j, i + 1).outerBorderWidth = 0.01F;

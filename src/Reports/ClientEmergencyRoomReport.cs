@@ -27,7 +27,7 @@ namespace Reports
         string styleCheck = "fontFamily:Arial;fontSize:9;fontStyle:bold;align:right";
         Pen pen = new Pen(Brushes.Black, 0.01f);
 
-        int currentClient = 0;
+        int currentRecord = 0;
         float rowHeight = 0.2f;
         float sepWidth = 0.3f;
 
@@ -46,15 +46,15 @@ namespace Reports
             ClientEmergencyRoomFacade.Reset();
             ClientEmergencyRoomFacade.LoadList(remoteIds, ApplicationService.Current.Company.Facility);
             foreach (var client in clients) {
-                var records = ClientEmergencyRoomFacade.GetList(client, ApplicationService.Current.Company.Facility).Where(x => x.Date >= from && x.Date <= to).ToList();
-                if (records.Any()) {
-                    foreach (var record in records) {
+                var visits = ClientEmergencyRoomFacade.GetList(client, ApplicationService.Current.Company.Facility).Where(x => x.Date >= from && x.Date <= to).ToList();
+                if (visits.Any()) {
+                    foreach (var record in visits) {
                         var list = new List<string>();
                         list.Add(client.FullName);
                         list.Add(DTime.ToMMddyyyy(record.Date, "/"));
                         list.Add(record.Hospital);
                         list.Add(record.Note);
-                        this.records.Add(list);
+                        records.Add(list);
                     }
                 }
             }
@@ -68,43 +68,41 @@ namespace Reports
             table.Location = new PointF(page.Left, y + 0.1f);
             table.Width = page.Width;
             table.margin = 0;
-            RectangleF rcBounds;
-            rcBounds = new RectangleF();
+            RectangleF rcBounds = new RectangleF();
             table.AddObjectRow(0, table.Rows.Count, new object[] { "Emergency Room Visits on " + DTime.IntervalText(from, to), styleBold, "page " + currentPage_.ToString(), style }, e.Graphics);
             table.Print(e.Graphics, ref rcBounds);
             y = rcBounds.Bottom;
             float areaHeight = page.Height - y;
             if (currentPage_ == 1)
             {
-                currentClient = 0;
+                currentRecord = 0;
             }
-            float tableRowHeight = 0.2f;
-            int records = (int)((areaHeight - tableRowHeight) / tableRowHeight / 2);
-            if (records > this.records.Count - currentClient)
-                records = this.records.Count - currentClient;
-            var t = table.AddTable(0, 2, records);
+            int rows = (int)((areaHeight - rowHeight) / rowHeight / 2);
+            if (rows > records.Count - currentRecord)
+                rows = records.Count - currentRecord;
+            var t = table.AddTable(0, 2, rows);
             t.Width = table.Width;
             t.Add(0, 0, "", styleBold);
             t.Add(1, 0, "Name", styleBold);
             t.Add(2, 0, "Date", styleBold);
             t.Add(3, 0, "Hospital", styleBold);
             t.Add(4, 0, "Notes", styleBold);
-            t.Rows[0].Height = 2* tableRowHeight;
+            t.Rows[0].Height = 2* rowHeight;
             for (int i = 0; i < t.Columns.Count; i++)
             {
                 t.GetCell(i, 0).outerBorderWidth = 0.01f;
                 if (i != 1)
                     t.Columns[i].AdjustWidthByCell(0, e.Graphics);
             }
-            for (int i = 0; i < records; i++)
+            for (int i = 0; i < rows; i++)
             {
-                var data = this.records[currentClient + i];
-                t.Add(0, i + 1, (currentClient + i + 1).ToString(), style + ";align:center");
+                var data = records[currentRecord + i];
+                t.Add(0, i + 1, (currentRecord + i + 1).ToString(), style + ";align:center");
                 t.Add(1, i + 1, data[0], styleTitle + ";align:center");
                 t.Add(2, i + 1, data[1], styleTitle + ";align:center");
                 t.Add(3, i + 1, data[2], styleTitle + ";align:center");
                 t.Add(4, i + 1, data[3], styleTitle + ";align:center");
-                t.Rows[i + 1].Height = tableRowHeight * 2;
+                t.Rows[i + 1].Height = rowHeight * 2;
                 for (int j = 0; j < t.Columns.Count; j++)
                 {
                     t.GetCell(j, i + 1).outerBorderWidth = 0.01f;
@@ -113,9 +111,9 @@ namespace Reports
                 }
             }
             table.Print(e.Graphics, ref rcBounds);
-            if (this.records.Count - currentClient > records)
+            if (records.Count - currentRecord > rows)
             {
-                currentClient += records;
+                currentRecord += rows;
                 e.HasMorePages = true;
             }
         }

@@ -282,8 +282,7 @@ namespace Reports
             // delete all enrolls is there are discharges, and vise versa
             recs.RemoveAll(r => r.State == (ulong)(enroll_ ? (Client.EnrollSate.Discharged) : (Client.EnrollSate.Enrolled)));
             
-            var recs2 = recs.GroupBy(x => x.Owner);
-            foreach (var group in recs2)
+            foreach (var group in recs.GroupBy(x => x.Owner))
             {
                 StateDataItem rec = group.OrderBy(s => s.Date.Date).Last();
                 Client c = clients.FirstOrDefault(c1 => c1.Id == rec.Owner);
