@@ -53,7 +53,7 @@ namespace Reports
         currentClient = 0;
       }
 
-      int perPage = 1;
+      int PER_PAGE = 1;
       if( currentClient < clients_.Count )
       {
         Client client = clients_[ currentClient ];
@@ -153,9 +153,9 @@ namespace Reports
         table.Print( e.Graphics, ref area );
       }
 
-      if( clients_.Count - currentClient > perPage)
+      if( clients_.Count - currentClient > PER_PAGE)
       {
-        currentClient += perPage;
+        currentClient += PER_PAGE;
         e.HasMorePages = true;
       }
     }

@@ -237,7 +237,7 @@ namespace Reports
         currentClient = 0;
       }
 
-      int perPage = 1;
+      int PER_PAGE = 1;
       if( currentClient < clients_.Count )
       {
         Client client = clients_[ currentClient ];
@@ -259,13 +259,13 @@ namespace Reports
       }
       else
       {
-        if( clients_.Count - currentClient > perPage )
+        if( clients_.Count - currentClient > PER_PAGE )
         {
           e.HasMorePages = true;
 
           if( currentPage_ % 2 == 0 )
           {
-            currentClient += perPage;
+            currentClient += PER_PAGE;
           }
         }
       }
