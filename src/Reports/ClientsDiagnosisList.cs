@@ -47,7 +47,7 @@ namespace Reports
 
             // get data
             clients_.Clear();
-            bool ok= Client.LoadActiveClients(dt_, conn, all); ;
+            bool ok= Client.LoadActiveClients(dt_, conn, all);
             if (ok)
             {
                 foreach (Client client in all)

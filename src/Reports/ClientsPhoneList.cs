@@ -49,7 +49,7 @@ namespace Reports
 
             // get data
             clients_.Clear();
-            bool ok = Client.LoadActiveClients(dt_, conn, all); ;
+            bool ok = Client.LoadActiveClients(dt_, conn, all);
             if (ok)
             {
                 // ask if we want filter, and by what

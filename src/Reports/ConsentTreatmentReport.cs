@@ -35,10 +35,10 @@ namespace Reports
             
     public override void PrintPage(PrintPageEventArgs e)
     {
-      float x = page.Top;
+      float y = page.Top;
 
       Table tl = new Table();
-      tl.Location = new PointF(page.Left, x + 0.1f);
+      tl.Location = new PointF(page.Left, y + 0.1f);
       tl.Width = page.Width;
       tl.margin = 0;
 
@@ -51,7 +51,7 @@ namespace Reports
         currentClient = 0;
       }
 
-      int i = 1;
+      int PER_PAGE = 1;
       if (currentClient < clients_.Count)
       {
         Client c = clients_[currentClient];
@@ -111,8 +111,8 @@ namespace Reports
         tm.Add(4, 1, "Authorized Representative’s signature:", styleBold);
         tm.Columns[4].AdjustWidthByCell(1, e.Graphics);
 
-        string s = "";
-        tm.Add(0, 2, s, styleData);
+        string adminName = "";
+        tm.Add(0, 2, adminName, styleData);
         tm.GetCell(0, 2).bottomBorderWidth = 0.01f;
         tm.Add(0, 3, "Administrator’s name:", styleBold);
 
@@ -127,9 +127,9 @@ namespace Reports
         tl.Print(e.Graphics, ref r);
       }
 
-      if (clients_.Count - currentClient > i)
+      if (clients_.Count - currentClient > PER_PAGE)
       {
-        currentClient += i;
+        currentClient += PER_PAGE;
         e.HasMorePages = true;
       }
     }

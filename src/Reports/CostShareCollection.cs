@@ -48,7 +48,7 @@ namespace Reports
             if (currentPage_ == 1)
                 currentClient = 0;
 
-            int NEEDED_PAGES = 1;
+            int PER_PAGE = 1;
 
             if (currentClient < clients_.Count)
             {
@@ -114,8 +114,8 @@ namespace Reports
                 // signature table
                 RepTable.Table t = main.AddTable(0, main.Rows.Count, 5, 4);
                 t.Width = main.Width;
-                t.Columns[1].Width = (float)main.Width / 15f;
-                t.Columns[3].Width = (float)main.Width / 15f;
+                t.Columns[1].Width = main.Width / 15f;
+                t.Columns[3].Width = main.Width / 15f;
 
                 t.Add(0, 0, c.FullName, styleData + ";fontStyle:bold");
                 t.GetCell(0, 0).bottomBorderWidth = 0.01f;
@@ -148,9 +148,9 @@ namespace Reports
             }
 
             // Move to the next client 
-            if ((clients_.Count - currentClient) > NEEDED_PAGES)
+            if ((clients_.Count - currentClient) > PER_PAGE)
             {
-                currentClient += NEEDED_PAGES;
+                currentClient += PER_PAGE;
                 e.HasMorePages = true;//go to next page
             }
         }

@@ -44,10 +44,10 @@ namespace Reports
             if (currentPage_ == 1)
                 currentClient = 0;
 
-            int printed = 1;
+            int PER_PAGE = 1;
             if (currentClient < clients_.Count)
             {
-                Client c = (Client)clients_[currentClient];
+                Client c = clients_[currentClient];
                 tbl.Add(0, tbl.Rows.Count, " ", styleData);
                 tbl.Add(0, tbl.Rows.Count, " ", styleData);
                 tbl.Add(0, tbl.Rows.Count, " ", styleData);
@@ -116,8 +116,8 @@ namespace Reports
                 t.GetCell(4, 0).bottomBorderWidth = 0.01f;
                 t.Add(4, 1, "Authorized Representative’s signature:", styleBold);
                 t.Columns[4].AdjustWidthByCell(1, e.Graphics);
-                string rep = "";
-                t.Add(0, 2, rep, styleData + ";fontStyle:bold");
+                string adminName = "";
+                t.Add(0, 2, adminName, styleData + ";fontStyle:bold");
                 t.GetCell(0, 2).bottomBorderWidth = 0.01f;
                 t.Add(0, 3, "Administrator's name:", styleBold);
                 t.Add(2, 2, " ", styleData);
@@ -151,8 +151,8 @@ namespace Reports
                 t.GetCell(4, 0).bottomBorderWidth = 0.01f;
                 t.Add(4, 1, "Authorized Representative’s signature:", styleBold);
                 t.Columns[4].AdjustWidthByCell(1, e.Graphics);
-                rep = "";
-                t.Add(0, 2, rep, styleData + ";fontStyle:bold");
+                adminName = "";
+                t.Add(0, 2, adminName, styleData + ";fontStyle:bold");
                 t.GetCell(0, 2).bottomBorderWidth = 0.01f;
                 t.Add(0, 3, "Administrator's name:", styleBold);
                 t.Add(2, 2, " ", styleData);
@@ -164,9 +164,9 @@ namespace Reports
 
                 tbl.Print(e.Graphics, ref r);
             }
-            if ((clients_.Count - currentClient) > printed)
+            if ((clients_.Count - currentClient) > PER_PAGE)
             {
-                currentClient += printed;
+                currentClient += PER_PAGE;
                 e.HasMorePages = true;
             }
         }

@@ -32,8 +32,8 @@ namespace Reports
             clients_.Clear();
             from_ = Filter.DateFrom.Date;
             to_ = Filter.DateTo.Date;
-            string r = string.Format("select o.comment as reason, o.date as dcdate,c.* from clients c inner join operations o on o.client = c.id where o.oper = 2 and o.date between {0} and {1} order by c.lastname,c.firstname", SqlMacros.SqlValue(Filter.DateFrom), SqlMacros.SqlValue(Filter.DateTo));
-            bool ret = BaseObject<DBObject>.LoadList(SqlMacros.QueryCommand(r, conn, null), clients_);
+            string sql = string.Format("select o.comment as reason, o.date as dcdate,c.* from clients c inner join operations o on o.client = c.id where o.oper = 2 and o.date between {0} and {1} order by c.lastname,c.firstname", SqlMacros.SqlValue(Filter.DateFrom), SqlMacros.SqlValue(Filter.DateTo));
+            bool ret = BaseObject<DBObject>.LoadList(SqlMacros.QueryCommand(sql, conn, null), clients_);
             return ret;
         }
 
@@ -82,7 +82,7 @@ namespace Reports
 
             for (int i = 0; i < printed; i++)
             {
-                DBObject c = clients_[currentClient + i] as DBObject;
+                DBObject c = clients_[currentClient + i];
                 t.Add(0, i + 1,  (currentClient+i+1).ToString(), styleData + ";align:center");
                 t.Add(2, i + 1, c.getString("lastname"), styleData + ";align:center");
                 t.Add(5, i + 1, c.getString("firstname"), styleData + ";align:center");

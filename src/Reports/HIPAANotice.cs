@@ -232,7 +232,7 @@ namespace Reports
         currentClient = 0;
       }
 
-      int curr = 1;
+      int PER_PAGE = 1;
       if( currentClient < clients_.Count )
       {
         Client client = clients_[ currentClient ];
@@ -255,13 +255,13 @@ namespace Reports
       }
       else
       {
-        if( clients_.Count - currentClient > curr )
+        if( clients_.Count - currentClient > PER_PAGE )
         {
           e.HasMorePages = true;
 
           if( currentPage_ % 2 == 0 )
           {
-            currentClient += curr;
+            currentClient += PER_PAGE;
           }
         }
       }

@@ -138,8 +138,8 @@ namespace Reports {
                 sign.Add(4, 1, "Authorized Representative’s signature:", styleBold);
                 sign.Columns[4].AdjustWidthByCell(1, e.Graphics);
 
-                string signDate = "";
-                sign.Add(0, 2, signDate, styleData + ";fontStyle:bold");
+                string adminName = "";
+                sign.Add(0, 2, adminName, styleData + ";fontStyle:bold");
                 sign.GetCell(0,2).bottomBorderWidth = 0.01f;
                 sign.Add(0, 3, "Administrator's name:", styleBold);
                 sign.Add(2, 2, @" ", styleData);

@@ -54,8 +54,7 @@ namespace Reports
 		public override bool PreloadData(IDbConnection conn)
 		{
 			dt_ = Filter.Month.Date;
-			BaseObject<Client>.List_t c = Client.AllClients();
-			MonthFilter(c);
+			MonthFilter(Client.AllClients());
 
 			return true;
 		}

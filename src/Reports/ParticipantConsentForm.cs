@@ -124,8 +124,8 @@ namespace Reports
                 // signature table
                 RepTable.Table t = main.AddTable(0, main.Rows.Count, 5, 4);
                 t.Width = main.Width;
-                t.Columns[1].Width = (float)main.Width / 15f;
-                t.Columns[3].Width = (float)main.Width / 15f;
+                t.Columns[1].Width = main.Width / 15f;
+                t.Columns[3].Width = main.Width / 15f;
 
                 t.Add(0, 0, c.FullName, styleData + ";fontStyle:bold");
                 t.GetCell(0, 0).bottomBorderWidth = 0.01f;

@@ -41,10 +41,10 @@ namespace Reports
 
     public override void PrintPage(PrintPageEventArgs e)
     {
-      float x = page.Top;
+      float y = page.Top;
 
       Table tl = new Table();
-      tl.Location = new PointF(page.Left, x + 0.1f);
+      tl.Location = new PointF(page.Left, y + 0.1f);
       tl.Width = page.Width;
       tl.margin = 0;
 
@@ -57,7 +57,7 @@ namespace Reports
         currentClient = 0;
       }
             
-      int i = 1;
+      int PER_PAGE = 1;
       if (currentClient < clients_.Count)
       {
         Client c = clients_[currentClient];
@@ -108,9 +108,9 @@ namespace Reports
         tl.Print(e.Graphics, ref r);
       }
 
-      if (clients_.Count - currentClient > i)
+      if (clients_.Count - currentClient > PER_PAGE)
       {
-        currentClient += i;
+        currentClient += PER_PAGE;
         e.HasMorePages = true;
       }
     }

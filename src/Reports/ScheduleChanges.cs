@@ -25,9 +25,9 @@ namespace Reports
     string styleSimple = "fontFamily:Arial;fontSize:12";
     string styleData = "fontFamily:Arial;fontSize:12;fontStyle:bold";
     
-    public ScheduleChanges(bool it):base(it ? "Schedule Changes (From Date)" : "Schedule Changes") 
+    public ScheduleChanges(bool interval):base(interval ? "Schedule Changes (From Date)" : "Schedule Changes") 
     {
-      interval_ = it;
+      interval_ = interval;
     }
 
     public ScheduleChanges(Client c)
@@ -47,7 +47,7 @@ namespace Reports
 
     public override void PrintPage(PrintPageEventArgs e)
     {
-      float x = page.Top;
+      float y = page.Top;
       float dy1 = 0.25f;
 
       if (currentPage_ == 1)
@@ -60,7 +60,7 @@ namespace Reports
         Client c = clients_[currentClient];
 
         Table tl = new Table();
-        tl.Location = new PointF(page.Left, x + 0.1f);
+        tl.Location = new PointF(page.Left, y + 0.1f);
         tl.Width = page.Width;
         tl.margin = 0;
 
