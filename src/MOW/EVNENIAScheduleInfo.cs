@@ -15,8 +15,7 @@ namespace MOW
     {
         public string Shift(DayOfWeek day)
         {
-            var planstr = string.IsNullOrEmpty(Plan) || Plan.Length <= (int)day ? string.Empty : Plan.Substring((int)day, 1);
-            return planstr;
+            return string.IsNullOrEmpty(Plan) || Plan.Length <= (int)day ? string.Empty : Plan.Substring((int)day, 1);
         }
         public int RemoteId { get; set; }
         public string Plan { get; set; }

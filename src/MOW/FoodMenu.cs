@@ -24,10 +24,10 @@ public class FoodMenu
             }
 
             Day.List_t
-            m_list = new Day.List_t();
-            bool bRet = Day.Load(conn, type, meal, month, m_list);
+            days = new Day.List_t();
+            bool bRet = Day.Load(conn, type, meal, month, days);
             if (bRet) {
-                foreach (Day day in m_list) {
+                foreach (Day day in days) {
                     result[day.Date] = day;
                 }
             }
@@ -48,18 +48,18 @@ public class FoodMenu
             DateTime first = month.AddDays(1- month.Day);
             DateTime last  = first.AddMonths(1).AddDays(-1);
             string sql = "select * from " + DBTable + " where type = {0} and meal={1} and date between {2} and {3}";
-            sql = string.Format(sql, (uint)type, (uint)meal, DB.Format.Value(first), DB.Format.Value(last));
+            sql = string.Format(sql, type, meal, DB.Format.Value(first), DB.Format.Value(last));
             return LoadList(DB.QueryCommand(sql, conn, null), result);
         }
         public static bool Load(IDbConnection conn, DateTime day, FoodMenu.DailyList result)
         {
             Day.List_t
-            m_list = new Day.List_t();
+            days = new Day.List_t();
             string sql = "select * from " + DBTable + " where date={0}";
             sql = string.Format(sql, DB.Format.Value(day));
-            bool bRet = LoadList(DB.QueryCommand(sql, conn, null), m_list);
+            bool bRet = LoadList(DB.QueryCommand(sql, conn, null), days);
             if (bRet) {
-                foreach (Day item in m_list) {
+                foreach (Day item in days) {
                     if (!result.ContainsKey(item.Type)) result[item.Type] = new DailyByMeal();
                     result[item.Type][item.Meal] = item;
                 }
