@@ -80,7 +80,7 @@ public class MainForm : Form
     private CheckedListBox clients_ = new CheckedListBox();
     private Button preview_ = new Button();
     private Button export_ = new Button();
-    public MenuStrip Menu = new MenuStrip();
+    private MenuStrip menu_ = new MenuStrip();
 
     public MainForm()
     {
@@ -124,16 +124,15 @@ public class MainForm : Form
         export_.Enabled = false;
         export_.Click += (s, e) => Run(true);
 
-        Controls.AddRange(new Control[] { reportList_, clients_, preview_, export_, Menu });
-        MainMenuStrip = Menu;
+        Controls.AddRange(new Control[] { reportList_, clients_, preview_, export_, menu_ });
+        MainMenuStrip = menu_;
 
         var dictionaries = new ToolStripMenuItem("Dictionaries");
         foreach (var format in DataModel.TableFormat.All)
         {
-            var f = format;
-            dictionaries.DropDownItems.Add(f.Title, null, (s, e) => OpenDictionary(f).Show(this));
+            dictionaries.DropDownItems.Add(format.Title, null, (s, e) => OpenDictionary(format).Show(this));
         }
-        Menu.Items.Add(dictionaries);
+        menu_.Items.Add(dictionaries);
     }
 
     /// <summary>The editor of a dictionary table (the comments' editor for table comments), loaded.</summary>

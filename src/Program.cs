@@ -7,8 +7,7 @@ static class Program
     static void Main()
     {
         Application.EnableVisualStyles();
-        var conn = DBUtils.OpenConnection;
-        CaseManager.LoadCaseManagers(conn, null);
+        CaseManager.LoadCaseManagers(DBUtils.OpenConnection, null);
         Application.Run(new MainForm());
     }
 }
