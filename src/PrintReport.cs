@@ -402,10 +402,10 @@ public class PrintReport
         tb.Add("INFORMATION  UPDATES / REVIEWS:" , style + ";align:center");
         tb.Add(" ");
         float cellWidth = page.Width / 5;
-        float cellHeight = page.Width / 4;
+        float cellStep = page.Width / 4;
         float y = page.Top + page.Height - .1f;
         for (int k = 0; k < 4; k++) {
-            e.Graphics.DrawLine(pen, page.Left + k * cellHeight, y, page.Left + k * cellHeight + cellWidth, y);
+            e.Graphics.DrawLine(pen, page.Left + k * cellStep, y, page.Left + k * cellStep + cellWidth, y);
         }
         y -= tb.HintSize(e.Graphics, page.Size).Height; 
         tb.Print(e.Graphics, new RectangleF(page.Left, y, page.Width, page.Height - y), ref rf);
