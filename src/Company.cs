@@ -142,7 +142,7 @@ public class Pharmacy : Sql.IdObject<Pharmacy>
 	private static Dictionary<string, string> memberFields = null; // assigned in constructor
 
 	#region Load & Init
-	private static Sql.BaseObject<Pharmacy>.List_t pharmacy_ = null;
+	private static Sql.BaseObject<Pharmacy>.List_t pharmacies_ = null;
 	public override bool InitMembers(IDbConnection conn, IDbTransaction tran) { return true; }
 
 	public override bool Read(IDataReader r)
@@ -153,7 +153,7 @@ public class Pharmacy : Sql.IdObject<Pharmacy>
 	static Pharmacy()
 	{
 		memberFields = null;
-		pharmacy_ = null;
+		pharmacies_ = null;
 		InitFieldNames();
 	}
 	#endregion Load & Init
@@ -173,8 +173,8 @@ public class Pharmacy : Sql.IdObject<Pharmacy>
 
 	static public bool LoadPharmacys()
 	{
-		pharmacy_ = new Sql.BaseObject<Pharmacy>.List_t();
-		return Sql.LoadList<Pharmacy>("select * from pharmacy", pharmacy_);
+		pharmacies_ = new Sql.BaseObject<Pharmacy>.List_t();
+		return Sql.LoadList<Pharmacy>("select * from pharmacy", pharmacies_);
 	}
 
 	static public Pharmacy Find(uint id)
@@ -191,9 +191,9 @@ public class Pharmacy : Sql.IdObject<Pharmacy>
 	{
 		get
 		{
-			if (pharmacy_ == null)
+			if (pharmacies_ == null)
 				LoadPharmacys();
-			return pharmacy_;
+			return pharmacies_;
 		}
 	}
 
